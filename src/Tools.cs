@@ -1,0 +1,118 @@
+/*
+ * Static helpers for visibility and UI hit tests, quadratic Bezier points, UI flag masks,
+ * conditional activation and Unix time conversion. The main camera and the Camera array for NGUI's
+ * UI cameras are looked up on first use and cached for later calls.
+ */
+using UnityEngine;
+
+public static class Tools  {
+    private const int RAY_LENGTH = 10;
+    private static Camera mainCam;
+    private static Camera[] uiCam;
+    public static bool IsGameObjectInCamera(Vector3 pos)
+    {
+        if(mainCam==null)
+        {
+            mainCam = Camera.main;
+        }
+        // Viewport x and y run from 0 to 1 across the view. z is the distance in front of the
+        // camera in world units and is checked against the clip planes separately.
+        Vector3 mVec3 = mainCam.WorldToViewportPoint(pos);
+
+        Rect screen = new Rect(0, 0, 1, 1);
+
+        bool isInScreen = screen.Contains(mVec3);
+        bool isInCam = false;
+        if (mVec3.z >= mainCam.nearClipPlane && mVec3.z <= mainCam.farClipPlane)
+        {
+            isInCam = true;
+        }
+
+        return isInScreen && isInCam;
+    }
+
+
+    public static bool IsCurPointOverUI(Vector3 touchPos)
+    {
+        BetterList<UICamera>RootUICameras = UICamera.list ;
+
+        if(uiCam==null)//仅做数据初始化
+        {
+            int count=RootUICameras.size;
+            uiCam = new Camera[count];
+            for(int i=0;i<count;i++)
+            {
+                uiCam[i]=RootUICameras[i].GetComponent<Camera>();
+            }
+        }
+
+        for(int i=0;i<RootUICameras.size;i++)
+        {
+            Ray ray = uiCam[i].ScreenPointToRay(touchPos);
+            // The ray is 10 units long, and the 1 << 9 mask lets it hit colliders on layer 9 only;
+            // any hit counts as being over UI.
+            if (Physics.Raycast(ray, RAY_LENGTH, 1 << 9))
+            {
+                return true ;
+            }
+        }
+        return false;
+      
+    }
+    /// <summary>
+    /// 根据起终点和一个影响因子算出在这样的情况下的一个贝塞尔曲线点
+    /// </summary>
+    /// <param name="startPoint">起点</param>
+    /// <param name="middlePoint">影响因素</param>
+    /// <param name="endPoint">结束点</param>
+    /// <param name="factor">影响因子</param>
+    /// <returns>贝塞尔曲线点</returns>
+    public static Vector3 GetBezierPoint(Vector3 startPoint, Vector3 middlePoint, Vector3 endPoint, float factor)
+    {
+        float invFactor = 1 - factor;
+        // Quadratic Bezier: factor 0 gives the start, 1 gives the end, and 0.5 gives 0.25 start +
+        // 0.5 middle + 0.25 end.
+        return invFactor * invFactor * startPoint + 2 * invFactor * factor * middlePoint + factor * factor * endPoint;
+    }
+    public static UIManager.UIType CloseTargetType(this UIManager.UIType type)
+    {
+        // Returns the current flags with this type's bits cleared, without storing them; current
+        // 0110 and type 0010 give 0100.
+        return UIManager.curUIType & ~type;
+    }
+    public static UIManager.UIType OpenTargetType(this UIManager.UIType type)
+    {
+        return UIManager.curUIType | type;
+    }
+    public static void SetActiveOnlyNotSame(this GameObject target, bool isActive)
+    {
+        if (target.IsActive() != isActive)
+        {
+            // Activation is applied to the object and its children only when the state differs.
+            target.SetActiveRecursive(isActive);
+        }
+    }
+    /// <summary>
+    /// 把服务器传回的UNIXTIME转换成当地DataTime时间
+    /// </summary>
+    /// <param name="unixTime"></param>
+    /// <returns></returns>
+    public static System.DateTime ChangeUnixTimeToDataTime(int unixTime)
+    {
+        // Adds the seconds to the epoch after it is moved into local time by the current zone's
+        // offset, so 3600 is one hour past that local epoch.
+        return TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)).AddSeconds(unixTime);
+    }
+    /// <summary>
+    /// 把当地DateTime转换成UNIXTIME
+    /// </summary>
+    /// <param name="dateTime"></param>
+    /// <returns></returns>
+    public static int ChangeDataTimeToUnixTimeStamp(System.DateTime dateTime)
+    {
+        System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        // Uses the same local epoch as the reverse conversion, and the int cast drops fractional
+        // seconds.
+        return (int)(dateTime - startTime).TotalSeconds;
+    }
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+/// <summary>
+/// Flies up to three reward flags from a start transform to an end transform, reusing them in turn.
+/// </summary>
+public class UI_Effect : MonoBehaviour
+{
+    Queue<int> EffectIndex;
+    public TweenPosition[] TweenPos;
+    public TweenAlpha[] Tweenalpha;
+    public TweenScale[] Tweenscale;
+    public GameDefine.OnDelegateEvent finishfun;
+    public Transform rootTra;
+    void Awake()
+    {
+        Init();
+    }
+    private void Init()
+    {
+        // The count must match the RewardFlag0..2 children under rootTra; Find returns null for a
+        // missing child, and the next GetComponent would then throw.
+        int len = 3;
+        Tweenalpha = new TweenAlpha[len];
+        TweenPos = new TweenPosition[len];
+        Tweenscale = new TweenScale[len];
+        EffectIndex = new Queue<int>();
+        for (int i = 0; i < len; i++)
+        {
+            Transform tra = rootTra.Find("RewardFlag" + i);
+            Tweenalpha[i] = tra.GetComponent<TweenAlpha>();
+            TweenPos[i] = tra.GetComponent<TweenPosition>();
+            Tweenscale[i] = tra.GetComponent<TweenScale>();
+            EffectIndex.Enqueue(i);
+        }
+    }
+    public void ShowGetReward(Transform starttra, Transform endtra, GameDefine.OnDelegateEvent backfun = null)
+    {
+        //index queue
+        int aa = EffectIndex.Dequeue();
+        TweenPosition tele = TweenPos[aa];
+        // Reparenting to endtra and then back to rootTra converts the end point into rootTra's
+        // local space without any explicit transform math.
+        tele.transform.parent = endtra;//goldlTra
+        tele.transform.localPosition = Vector3.zero;
+        tele.transform.parent = rootTra;
+        tele.to = tele.transform.localPosition + Vector3.up * 5;
+        tele.transform.parent = starttra;//UI_Panel transform
+        tele.transform.localPosition = Vector3.zero;
+        tele.transform.parent = rootTra;
+        tele.from = tele.transform.localPosition;
+        // Duration scales with distance and caps at 400 units. For example, 200 units gives 0.5 *
+        // 0.8 = 0.4s, and anything 400 or more gives 0.8s.
+        float dur = Mathf.Clamp01(Vector3.Distance(tele.from, tele.to) / 400) * 0.8f;
+        tele.duration = dur;
+        Tweenalpha[aa].duration = dur;
+        Tweenscale[aa].duration = dur;
+        NGUITools.SetActive(tele.gameObject, true);
+        Tweenalpha[aa].PlayFowardFromBeginning();
+        tele.PlayFowardFromBeginning();
+        Tweenscale[aa].PlayFowardFromBeginning();
+        EffectIndex.Enqueue(aa);
+        // Only one callback is stored, so a newer call replaces the callback of any flag still
+        // flying.
+        finishfun = backfun;
+        tele.SetOnFinished(FinishFun);
+    }
+    private void FinishFun()
+    {
+        if (finishfun != null)
+            finishfun.Invoke();
+    }
+    public void CloseEffect()
+    {
+        for (int i = 0; i < TweenPos.Length; i++)
+        {
+            NGUITools.SetActive(TweenPos[i].gameObject, false);
+        }
+
+    }
+}
