@@ -228,7 +228,7 @@ public class ItemsToolManager : SingletonUnity<ItemsToolManager>
 
 		// Below high quality, only about 30% of ground points get an item, which cuts object
 		// count.
-		if (QualityManager.CurrentQuality < QualityLevel.high)
+		if (QualityManager.CurrentQuality < Quality.High)
 		{
 			if (UnityEngine.Random.Range(0, 100) < 30)
 			{

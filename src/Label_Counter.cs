@@ -83,7 +83,7 @@ public class Label_Counter  {
 	
 	public void StartDelayUpdate (float delaytime) {
 		isDelayChanging = true;
-		DelayTimer.SetTimerStart (delaytime);
+		DelayTimer.SetTimerStart (delaytime, true);
 	}
 
 	void DelayUpdateGold () {
@@ -99,7 +99,7 @@ public class Label_Counter  {
 		curCount = goldValueToInt;
 		targetCount = target;
 		CHANGE_TIME = time;
-		timer.SetTimerStart (time);
+		timer.SetTimerStart (time, true);
 		isChangingValue = true;
 	}
 

@@ -29,17 +29,10 @@ public delegate void OnPurcasePackageSuccess(string skuId);
 
 #endregion
 
-// 全屏环绕 数据结构
-public enum BoardType
-{
-    forward = 0,
-    left = 1,
-    right = 2,
-}
-
 // 欧拉得分
 public enum EularEvaluation
 {
+    None    = -1,
     Normal  = 0,
     Great   = 1,
     Perfect = 2,

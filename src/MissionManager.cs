@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class MissionManager : MonoBehaviour
 {
-	public int[] MissionValues = new int[(int)GameDefine.MISSIONTYPE.MAX_MISSION];
+	public int[] MissionValues = new int[(int)GameDefine.MISSIONTYPE.COUNT];
 
 	public void reset()
 	{

@@ -6,13 +6,6 @@
  */
 using UnityEngine;
 
-public enum Quality
-{
-    Worst = 0,
-    Low = 100,
-    Medium = 200,
-    High = 300
-}
 public class QualityManager  {
 
     private static Quality currentQuality = Quality.Low;

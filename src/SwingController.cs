@@ -117,11 +117,9 @@ public class SwingController : MonoSingleton<SwingController>
             return EularEvaluation.Perfect;
         }
 
-        // GREAT_EULAR does not change the result here; anything that is not Perfect returns
-        // Normal.
         if (abs < GREAT_EULAR)
         {
-            return EularEvaluation.Normal;
+            return EularEvaluation.Great;
         }
 
         return EularEvaluation.Normal;

@@ -3,6 +3,7 @@
  * conditional activation and Unix time conversion. The main camera and the Camera array for NGUI's
  * UI cameras are looked up on first use and cached for later calls.
  */
+using System;
 using UnityEngine;
 
 public static class Tools  {
@@ -86,11 +87,65 @@ public static class Tools  {
     }
     public static void SetActiveOnlyNotSame(this GameObject target, bool isActive)
     {
-        if (target.IsActive() != isActive)
+        if (UnityVersionUtil.IsActive(target) != isActive)
         {
             // Activation is applied to the object and its children only when the state differs.
-            target.SetActiveRecursive(isActive);
+            UnityVersionUtil.SetActiveRecursive(target, isActive);
         }
+    }
+    /// <summary>
+    /// The click reaches method only while one of type's panels accepts input.
+    /// </summary>
+    public static void RegisterButtonMethod(this UIEventListener listener, UIEventListener.VoidDelegate method, UIManager.UIType type, bool playSound = false)
+    {
+        listener.onClick = delegate(GameObject button)
+        {
+            if ((UIManager.curUIType & type) != 0)
+            {
+                if (playSound)
+                {
+                    MonoSingleton<SoundManager>.Instance.PlayButtonEffect();
+                }
+                method(button);
+            }
+        };
+    }
+    public static void PlayFowardFromBeginning(this UITweener tweener)
+    {
+        tweener.ResetToBeginning();
+        tweener.tweenFactor = 0;
+        tweener.PlayForward();
+    }
+    public static void PlayReverseFromBeginning(this UITweener tweener)
+    {
+        tweener.ResetToBeginning();
+        tweener.tweenFactor = 1;
+        tweener.PlayReverse();
+    }
+    /// <summary>
+    /// Steps the flight that AddForce(force) would start, with acceleration on top of gravity, and
+    /// returns the last position; duration counts the steps until y drops below 0, or maxSteps.
+    /// </summary>
+    public static Vector3 CalculateMovement(this Rigidbody rigidbody, int maxSteps, float stepsPerSecond, Vector3 acceleration, Vector3 force, out int duration)
+    {
+        float timeStep = 1 / stepsPerSecond;
+        // AddForce gives force / mass * fixedDeltaTime of speed on the next physics step; each step
+        // then adds gravity and damps by the drag, as RoadManager.GetTargetZPos does.
+        Vector3 velocity = rigidbody.velocity + force / rigidbody.mass * Time.fixedDeltaTime;
+        float dragMultiple = 1 - timeStep * rigidbody.drag;
+        Vector3 position = rigidbody.position;
+        duration = maxSteps;
+        for (int i = 0; i < maxSteps; i++)
+        {
+            velocity = (velocity + (Physics.gravity + acceleration) * timeStep) * dragMultiple;
+            position += velocity * timeStep;
+            if (position.y < 0)
+            {
+                duration = i + 1;
+                break;
+            }
+        }
+        return position;
     }
     /// <summary>
     /// 把服务器传回的UNIXTIME转换成当地DataTime时间

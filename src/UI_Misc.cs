@@ -173,7 +173,7 @@ public class UI_Misc : UI_Normal {
         tween.from = position + Vector3.up * 5;
         // Coins fly to a fixed point near the top right: with a 1280 wide screen that is x = 550,
         // y = 365.
-        tween.to = new Vector3(UIController.ScreenWidth * 0.5f - 90, 365, 0);
+        tween.to = new Vector3(UIManager.Instance.Width * 0.5f - 90, 365, 0);
         tween.PlayFowardFromBeginning();
         GoldIndex.Enqueue(index);
     }

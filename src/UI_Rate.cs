@@ -61,7 +61,5 @@ public class UI_Rate : UI_Popup {
         alphaTween.PlayForward();
         scaleTween.PlayForward();
         UIManager.Instance.ShowPopupDisabledOtherPanel(uiType);
-        // Hides straight away; as written the show animations are reversed in the same frame.
-        PopupHide(backMask);
     }
 }

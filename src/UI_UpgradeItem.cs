@@ -221,7 +221,7 @@ public class UI_UpgradeItem : MonoBehaviour
 			{
 				// The free upgrade is offered only on the intro screen with an ad ready. Otherwise
 				// the ad row stays visible but disabled.
-				if (GameController.gameState == GameController.GameState.Intro && Platform.Instance.IsUnityAdsReady)
+				if (GameController.gameState == GameController.GameState.Normal && Platform.Instance.IsUnityAdsReady)
 				{
 					UpdateUpgradeAdsState(true);
 				}
