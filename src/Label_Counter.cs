@@ -51,7 +51,7 @@ public class Label_Counter  {
 	void UpdateGoldWithTime (float curTime) {
 		// Mathf.Lerp clamps the fraction to 0..1; for example, from 100 to 200 at 0.25 s of 1 s,
 		// the label shows 125.
-		goldValueToInt = (long)Mathf.Lerp (curCount, targetCount, curTime / CHANGE_TIME);
+		goldValueToInt = (long)Mathf.Lerp (curCount, targetCount, CHANGE_TIME > 0 ? curTime / CHANGE_TIME : 1);
 		if (isFormat) {
 			label.text = string.Format (format, ChangeNumToString(goldValueToInt));
 		}

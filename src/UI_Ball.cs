@@ -125,7 +125,7 @@ public class UI_Ball : UI_Popup
 	}
 	void DelayOnGolfClicked()
 	{
-        Debug.Log("dbg--UI_Ball--OnGolfClicked:"+ myBtn.gameObject.name + "是否失去焦点：" + MyGameController.isFocus);
+        Debug.Log("dbg--UI_Ball--OnGolfClicked:"+ myBtn + "是否失去焦点：" + MyGameController.isFocus);
         // Clicks are dropped while an unlock is being forced, while the game is not in the normal
         // state, or while the app has no focus.
         if (isForceLockState || GameController.gameState != GameController.GameState.Normal||!MyGameController.isFocus)
