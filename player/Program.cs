@@ -2,7 +2,6 @@
 // reads commands from standard input, one a line (shared/design.md section 5). End of input quits.
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 
 public static class Program
@@ -14,7 +13,6 @@ public static class Program
         string prefs = "PlayerPrefs.txt";
         for (int i = 0; i < args.Length; i++)
             if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
-        Console.Out.Flush();
         Start(prefs);
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -39,7 +37,7 @@ public static class Program
     public static bool Run(string line)
     {
         line = line.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return true;
+        if (line.Length == 0) return true;
         Console.WriteLine("> " + line);
         string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         string rest = line.Substring(w[0].Length).Trim();
@@ -68,9 +66,6 @@ public static class Program
             case "print":
                 Console.WriteLine(Describe(rest));
                 return true;
-            case "tree":   // TEMP debug
-                foreach (GameObject g in Engine.SceneObjects) { string pth = g.name; for (Transform t = g.transform.parent; t != null; t = t.parent) pth = t.name + "/" + pth; if (rest == "" || pth.StartsWith(rest)) Console.WriteLine(Describe(pth)); }
-                return true;
             case "quit":
                 Application.Quit();
                 return Frame();
@@ -89,8 +84,9 @@ public static class Program
         return false;
     }
 
+    // Argument i as a number; the default when it is missing or not a number.
     static float Num(string[] w, int i, float def) =>
-        w.Length > i ? float.Parse(w[i], CultureInfo.InvariantCulture) : def;
+        w.Length > i && float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : def;
 
     static void Click(string path)
     {
@@ -146,7 +142,7 @@ public static class Program
         UISprite sprite = go.GetComponent<UISprite>();
         if (sprite != null) s += " sprite=" + sprite.spriteName;
         UIRect widget = go.GetComponent<UIRect>();
-        if (widget != null) s += " alpha=" + F(widget.alpha);
+        if (widget != null) s += " alpha=" + F(widget.alpha) + (widget.enabled ? "" : " enabled=no");
         UISlider slider = go.GetComponent<UISlider>();
         if (slider != null) s += " value=" + F(slider.value);
         return s;

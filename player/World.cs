@@ -15,7 +15,7 @@ static class World
     const float RoadLen = 244.45f, LowRoadLen = 243.09f;
 
     // Scene-1 objects the UI builder (H8) may read.
-    public static GameObject MainCameraObj, GameControllerObj, PlayerObj, FxManagerObj, SoundManagerObj, BallObj;
+    public static GameObject MainCameraObj, GameControllerObj, PlayerObj, FxManagerObj, SoundManagerObj;
 
     static PhysicMaterial floorMat;               // shared by RoadManager.FloorMaterial and every road floor
 
@@ -38,7 +38,7 @@ static class World
     // ---------------------------------------------------------------- scene 0
     public static void BuildLoadingScene()
     {
-        var root = Go("UIRoot").Layer(Ui).At(0, -2000, 0);
+        var root = Go("UI Root").Layer(Ui);
         var uiRoot = Add<UIRoot>(root);
         uiRoot.activeHeight = 800;
         var cam = Go("Camera", root, typeof(Camera)).Layer(Ui);
@@ -343,7 +343,7 @@ static class World
         var obj = Go(name, parent, typeof(MeshRenderer)).At(pos.x, size.y / 2, pos.z).Layer(City);
         Add<BoxCollider>(obj).size = size;
         var check = Add<CheckOnCollision>(obj);
-        TrySet(check, "MissionType", kind);
+        check.MissionType = kind;
         return check;
     }
 
@@ -422,11 +422,4 @@ static class World
 
     static AnimationEvent Event(float time, string method, float arg = 0f) =>
         new AnimationEvent { time = time, functionName = method, floatParameter = arg };
-
-    // Sets a field when the class has it (fields of classes other helpers are writing).
-    static void TrySet(object owner, string field, object value)
-    {
-        try { if (Value(owner, field) is UnityEngine.Object o && o != null) return; Set(owner, field, value); }
-        catch (MissingFieldException) { }
-    }
 }

@@ -7,7 +7,7 @@ public class JobTests
     [Fact]
     public void J1_StartAndLoad_GrantsFirstRunGold()
     {
-        var run = PlayerRun.Start("wait 3\nprint UI Root/1_Menu_Panel/Gold_Back/Gold_Label\n");
+        var run = PlayerRun.Start("wait 3.5\nprint UI Root/1_Menu_Panel/Gold_Back/Gold_Label\n");
         Assert.Equal(0, run.ExitCode);
         Assert.Contains("Gold_Label: active=yes", run.Output);
         Assert.Contains("text=\"300\"", run.Output);

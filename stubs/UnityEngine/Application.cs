@@ -13,7 +13,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static void Quit() => Engine.QuitRequested = true;
 
-        // progress rises by 0.25 a frame; the frame after it reaches 1 the scene loads and isDone turns true.
+        // progress rises to 1 over 100 frames; a few frames later the scene loads and isDone turns true.
         public static AsyncOperation LoadLevelAsync(int index)
         {
             var op = new AsyncOperation();

@@ -21,7 +21,8 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Timer> timers = new List<Timer>();
         static AsyncOperation loading;
-        static int loadingIndex;
+        static int loadingIndex, loadingFrames;
+        const int LoadFrames = 100;
         static float fixedAcc;
 
         class Timer { public MonoBehaviour owner; public string method; public double due; public float repeat; public bool dead; }
@@ -76,8 +77,8 @@ namespace UnityEngine
             foreach (Action a in now) Guard(a);
             if (loading != null)
             {
-                if (loading.progress >= 1f) { AsyncOperation op = loading; loading = null; LoadScene(loadingIndex); op.isDone = true; }
-                else loading.progress = Math.Min(1f, loading.progress + 0.25f);
+                if (++loadingFrames > LoadFrames + 5) { AsyncOperation op = loading; loading = null; LoadScene(loadingIndex); op.isDone = true; }
+                else loading.progress = Math.Min(1f, loadingFrames / (float)LoadFrames);
             }
             // 2. Start, once, before the first Update.
             RunStarts();
@@ -117,7 +118,7 @@ namespace UnityEngine
             Input.Clear();
         }
 
-        internal static void LoadAsync(int index, AsyncOperation op) { loading = op; loadingIndex = index; }
+        internal static void LoadAsync(int index, AsyncOperation op) { loading = op; loadingIndex = index; loadingFrames = 0; }
 
         static void RunStarts()
         {
