@@ -1,11 +1,15 @@
 /*
  * The player's real-time shadow: it holds the renderers that cast it and switches its own object
- * on and off.
+ * on and off. RealTimeShadowBall does the same for the ball.
  */
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RealTimeShadow : SingletonUnity<RealTimeShadow>
+public class RealTimeShadow : RealTimeShadowBase<RealTimeShadow>
+{
+}
+
+public class RealTimeShadowBase<T> : SingletonUnity<T> where T : RealTimeShadowBase<T>
 {
     private List<GameObject> targetList;
 
