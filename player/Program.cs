@@ -145,6 +145,10 @@ public static class Program
         if (widget != null) s += " alpha=" + F(widget.alpha) + (widget.enabled ? "" : " enabled=no");
         UISlider slider = go.GetComponent<UISlider>();
         if (slider != null) s += " value=" + F(slider.value);
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (audio != null) s += " volume=" + F(audio.volume);
+        Camera cam = go.GetComponent<Camera>();
+        if (cam != null) s += " rect=(" + F(cam.rect.x) + ", " + F(cam.rect.y) + ", " + F(cam.rect.width) + ", " + F(cam.rect.height) + ") size=" + F(cam.orthographicSize);
         return s;
     }
 
