@@ -131,6 +131,18 @@ public class JobTests
     }
 
     [Fact]
+    public void J6_WhatTheFlightMeets_CarSmokeAndObstacleCountedOnce()
+    {
+        // At strength 1 this swing runs into a car; at strength 6 this one hits a building on the road.
+        const string collect = "click " + Board + "Collect_Btn\nwait 1\n";
+        var car = PlayerRun.Start("wait 3.02\ntap\nwait 10\nprint FxManager/SmokeFx\n" + collect, Returning + "S\tGoldLong\t300\n");
+        Assert.DoesNotContain("pos=(0, 0, 0)", Printed(car, "FxManager/SmokeFx").Single());    // the smoke stands where the car was
+        Assert.Equal("1", car.Pref("missionvalue11"));                      // DESTROY_CAR
+        var building = PlayerRun.Start("wait 3.22\ntap\nwait 10\n" + collect, Returning + "S\tGoldLong\t300\nI\tStength_Level\t6\n");
+        Assert.Equal("1", building.Pref("missionvalue12"));                 // HIT_BUILDING, counted once
+    }
+
+    [Fact]
     public void J7_UpgradeAStat_TwiceThenTooLittleGold()
     {
         const string page = Upgrade + "Page_Parent/Speed_Page/";
