@@ -261,14 +261,7 @@ public static partial class UiScene
         u.mission_anima = Move(btn, -hw + 50, 200, -hw - 120, 200, 0.3f);
         u.MissionBtn = Sprite(btn, "Icon", 0, 0, "Mission_btn", 70, 70);
         u.MissionRemindFlag = Sprite(btn, "Remind_Flag", 30, 30, "arrow", 24, 24);
-        GameObject back = Rect("Back_Btn", go, 0, 0, 80, 80);
-        u.Back_anima = Move(back, -hw - 120, 300, -hw + 50, 300, 0.3f);
-        u.backBtn = Sprite(back, "Icon", 0, 0, "back", 60, 60);
-        u.BigbackButton = Rect("Bigback_Btn", go, 0, 0, 480, 800);
-        u.BigbackButton.SetActive(false);
-        GameObject pop = Go("Popup", go);
-        u.popup_Parent = pop.transform;
-        u.popup_anima = Move(pop, 0, -Full - 100, 0, 0, 0.3f);
+        GameObject pop = PopupFrame(u);
         u.TargetSlider = Slider(pop, "Target_Slider", 0, 250);
         u.TargetSliderFore = Sprite(u.TargetSlider.gameObject, "Fore", 0, 0, "slider_fore", 300, 20);
         u.TargetSliderLabel = Label(u.TargetSlider.gameObject, "Label", 0, 0);
@@ -318,14 +311,7 @@ public static partial class UiScene
         u.Character_anima = Move(btn, -hw + 50, 110, -hw - 120, 110, 0.3f);
         u.CharacterBtn = Sprite(btn, "Icon", 0, 0, "Character_btn", 70, 70);
         u.CharacterRemindFlag = Sprite(btn, "Remind_Flag", 30, 30, "arrow", 24, 24);
-        GameObject back = Rect("Back_Btn", go, 0, 0, 80, 80);
-        u.Back_anima = Move(back, -hw - 120, 300, -hw + 50, 300, 0.3f);
-        u.backBtn = Sprite(back, "Icon", 0, 0, "back", 60, 60);
-        u.BigbackButton = Rect("Bigback_Btn", go, 0, 0, 480, 800);
-        u.BigbackButton.SetActive(false);
-        GameObject pop = Go("Popup", go);
-        u.popup_Parent = pop.transform;
-        u.popup_anima = Move(pop, 0, -Full - 100, 0, 0, 0.3f);
+        GameObject pop = PopupFrame(u);
         UIGrid grid = List(pop, out u.clipPanelObj, out u.scrollView, -130, 150);
         grid.maxPerLine = 3;
         grid.cellWidth = 130;
@@ -346,6 +332,23 @@ public static partial class UiScene
         it.LockSprite = Sprite(row, "Lock_Sprite", 40, 60, "lock", 30, 30);
         it.UnlockSprite = Sprite(row, "Unlock_Sprite", 40, 60, "unlock", 30, 30);
         return it;
+    }
+
+    // What UI_Mission and UI_Character share, set by field name: the back button, the full-screen back
+    // button and the popup that slides in; returns the popup.
+    static GameObject PopupFrame(UI_Popup u)
+    {
+        GameObject go = u.gameObject;
+        GameObject back = Rect("Back_Btn", go, 0, 0, 80, 80);
+        Build.Set(u, "Back_anima", Move(back, -hw - 120, 300, -hw + 50, 300, 0.3f));
+        Build.Set(u, "backBtn", Sprite(back, "Icon", 0, 0, "back", 60, 60));
+        GameObject bigBack = Rect("Bigback_Btn", go, 0, 0, 480, 800);
+        Build.Set(u, "BigbackButton", bigBack);
+        bigBack.SetActive(false);
+        GameObject pop = Go("Popup", go);
+        Build.Set(u, "popup_Parent", pop.transform);
+        Build.Set(u, "popup_anima", Move(pop, 0, -Full - 100, 0, 0, 0.3f));
+        return pop;
     }
 
     static UIGrid List(GameObject pop, out GameObject clip, out UIScrollView view, float x, float y)
