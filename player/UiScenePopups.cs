@@ -21,9 +21,9 @@ public static partial class UiScene
     {
         UI_Guide u = Go("9_Guide_Panel", root).AddComponent<UI_Guide>();
         Sprite(u.gameObject, "FingerPoint", 0, 50, "finger", 60, 60).gameObject.SetActive(false);
-        UISprite mask = Sprite(u.gameObject, "Mask_Sprite", 0, 0, "black", 480, 800);
-        Fade(mask.gameObject, 0f, 0.7f, 0.3f);
-        mask.gameObject.SetActive(false);
+        GameObject mask = Back(u.gameObject, "Mask_Sprite", true);
+        Fade(mask, 0f, 0.7f, 0.3f);
+        mask.SetActive(false);
         u.guide_Label = Label(u.gameObject, "Guide_Label", 0, -100);
         Fade(u.guide_Label.gameObject, 0f, 1f, 0.5f);
         u.guide_Label.gameObject.SetActive(false);
@@ -33,7 +33,7 @@ public static partial class UiScene
     static UI_Accounts Accounts()
     {
         UI_Accounts u = Go("10_Accounts_Panel", root).AddComponent<UI_Accounts>();
-        u.alphaTween = Fade(Back(u.gameObject, "Back_Sprite", false), 0f, 0.8f, 0.3f);
+        u.alphaTween = Fade(Back(u.gameObject, "Back_Sprite", true), 0f, 0.8f, 0.3f);
         GameObject board = Board(u.gameObject, out u.tweenScale);
         u.posParent = board.transform;
         u.typeLabel = Label(board, "Type_Label", 0, 150);
@@ -51,7 +51,7 @@ public static partial class UiScene
     static UI_Setting Setting()
     {
         UI_Setting u = Go("11_Setting_Panel", root).AddComponent<UI_Setting>();
-        u.backTween = Fade(Back(u.gameObject, "Back_Sprite", false), 0f, 0.7f, 0.3f);
+        u.backTween = Fade(Back(u.gameObject, "Back_Sprite", true), 0f, 0.7f, 0.3f);
         GameObject board = Board(u.gameObject, out u.scaleTween);
         string[] rows = { "Bgm_Sprite", "SoundEffect_Sprite", "Push_Sprite" };
         string[] names = { "Music", "Sound", "Notification" };
@@ -107,7 +107,7 @@ public static partial class UiScene
     static UI_Gift Gift()
     {
         UI_Gift u = Go("15_Gift_Panel", root).AddComponent<UI_Gift>();
-        u.backAlpha = Fade(Back(u.gameObject, "Back_Sprite", false), 0f, 0.7f, 0.3f);
+        u.backAlpha = Fade(Back(u.gameObject, "Back_Sprite", true), 0f, 0.7f, 0.3f);
         GameObject board = Board(u.gameObject, out u.scaleTween);
         u.goldLabel = Label(board, "Gold_Label", 20, 40, "0");
         u.labelTween = Scale(u.goldLabel.gameObject, 1.3f, 1f, 0.3f);
@@ -122,7 +122,7 @@ public static partial class UiScene
     static UI_Surface Surface()
     {
         UI_Surface u = Go("16_Surface_Panel", root).AddComponent<UI_Surface>();
-        GameObject back = Back(u.gameObject, "Back_Sprite", false);
+        GameObject back = Back(u.gameObject, "Back_Sprite", true);
         Fade(back, 0f, 0.7f, 0.3f);
         back.SetActive(false);
         Sprite(u.gameObject, "Double_Coins_Texture", 0, -600, "double_coins", 300, 200).gameObject.SetActive(false);

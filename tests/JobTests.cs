@@ -107,14 +107,15 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_BounceTapInFlight_PushesTheBallUpAndCounts()
+    public void J5_BounceTapInFlight_EveryCountedBounceLiftsTheBall()
     {
-        // The Great swing lands about 3.6 s (frames) after the tap; the flight runs on scaled time, so the
-        // 0.5 s bounce window is a few frames: the bounce tap just before that contact.
-        var run = PlayerRun.Start("wait 3\ntap\nwait 3.55\ntap\nwait 0.5\nprint Ball\n"
+        // A swing at -9.35 degrees meets the ground about 3.9 s after the tap; a tap every 0.1 s from then
+        // bounces it at each of its next contacts (up to 3): each counted bounce must leave the ball rising.
+        var run = PlayerRun.Start("wait 3.28\ntap\nwait 3.9\n" + string.Concat(Enumerable.Repeat("tap\nwait 0.08\nprint Ball\n", 20))
             + "wait 8\nclick " + Board + "Collect_Btn\nwait 1\n", Returning);
-        Assert.True(Vec(Printed(run, "Ball").Single(), "pos")[1] > 4f, "the ball is pushed up after the contact");
-        Assert.Equal("1", run.Pref("missionvalue2"));                       // CLICK_BOUNCE_TIMES
+        var y = Printed(run, "Ball").Select(l => Vec(l, "pos")[1]).ToList();
+        Assert.Equal(3, y.Where((h, i) => i > 0 && h > 4f && y[i - 1] <= 4f).Count());   // lifted above 4 m three times
+        Assert.Equal("3", run.Pref("missionvalue2"));                       // CLICK_BOUNCE_TIMES
     }
 
     [Fact]
@@ -227,30 +228,32 @@ public class JobTests
     [Fact]
     public void J11_Missions_ClaimPaysAdvancesAndUnlocksACharacter()
     {
-        // The tutorial mission is claimable (Guide_Upgrade done); one claimed stage already, Golf Girl needs 2.
+        // Two claimable stages (Welcome Back I, and the tutorial with Guide_Upgrade done), none claimed yet:
+        // the target slider starts toward Golf Girl, the first character to unlock, who needs 2.
         const string m = Ui + "6_Mission_Panel/";
         const string grid = m + "Popup/Clip_Panel/Scroll_View/Grid/";
         var run = PlayerRun.Start("wait 3\nprint " + m + "Mission_Btn/Remind_Flag\nclick " + m + "Mission_Btn\nwait 0.6\n"
-            + "print " + grid + "Item00/Name_Label\nprint " + grid + "Item00/Slider/Slider_Label\nprint " + grid + "Item00/Claim_Btn\n"
-            + "print " + grid + "Item01/Name_Label\nprint " + grid + "Item01/Slider/Slider_Label\nprint " + grid + "Item01/Claim_Btn\n"
-            + "print " + m + "Popup/Target_Slider/Label\nclick " + grid + "Item00/Claim_Btn\nwait 0.5\n"
-            + "print " + m + "Popup/Target_Slider/Label\nprint " + m + "Move_Target/Effect_Icon\n"
+            + "print " + grid + "Item00/Name_Label\nprint " + grid + "Item00/Slider/Slider_Label\nprint " + grid + "Item01/Name_Label\n"
+            + "print " + grid + "Item01/Claim_Btn\nprint " + grid + "Item02/Name_Label\nprint " + grid + "Item02/Claim_Btn\n"
+            + "print " + m + "Popup/Target_Slider/Label\nclick " + grid + "Item00/Claim_Btn\nwait 0.5\nprint " + m + "Popup/Target_Slider/Label\n"
+            + "click " + grid + "Item01/Claim_Btn\nwait 1\nprint " + m + "Popup/Target_Slider/Label\nprint " + m + "Move_Target/Effect_Icon\n"
             + "wait 2.5\nprint " + m + "Mission_Btn/Remind_Flag\nprint " + GoldLabel + "\n",
-            Returning + "S\tGoldLong\t0\nI\tTargetMissionValue\t1\n");
-        Assert.Equal(new[] { "Tutorial", "Welcome Back I" }, Printed(run, grid + "Item00/Name_Label").Concat(Printed(run, grid + "Item01/Name_Label")).Select(Text));
+            Returning + "S\tGoldLong\t0\nI\tmissionvalue1\t1\n");
+        Assert.Equal(new[] { "Welcome Back I", "Tutorial", "Bouncer I" },
+            new[] { "Item00", "Item01", "Item02" }.Select(i => Text(Printed(run, grid + i + "/Name_Label").Single())));
         Assert.Equal("1/1", Text(Printed(run, grid + "Item00/Slider/Slider_Label").Single()));
-        Assert.Equal("0/1", Text(Printed(run, grid + "Item01/Slider/Slider_Label").Single()));
-        Assert.Equal(1f, Num(Printed(run, grid + "Item00/Claim_Btn").Single(), "alpha"));
-        Assert.Equal(0f, Num(Printed(run, grid + "Item01/Claim_Btn").Single(), "alpha"));
-        Assert.Equal(new[] { "1/2", "2/2" }, Printed(run, m + "Popup/Target_Slider/Label").Select(Text));
+        Assert.Equal(1f, Num(Printed(run, grid + "Item01/Claim_Btn").Single(), "alpha"));
+        Assert.Equal(0f, Num(Printed(run, grid + "Item02/Claim_Btn").Single(), "alpha"));
+        Assert.Equal(new[] { "0/2", "1/2", "2/2" }, Printed(run, m + "Popup/Target_Slider/Label").Select(Text));
         var effect = Printed(run, m + "Move_Target/Effect_Icon").Single();
         Assert.Contains("active=yes", effect);
         Assert.Contains("sprite=Icon_player_jiChunv", effect);
         var arrow = Printed(run, m + "Mission_Btn/Remind_Flag");
         Assert.DoesNotContain("enabled=no", arrow[0]);
         Assert.Contains("enabled=no", arrow[1]);
-        Assert.Equal("200", Text(Printed(run, GoldLabel).Single()));
-        Assert.Equal("200", run.Pref("GoldLong"));
+        Assert.Equal("300", Text(Printed(run, GoldLabel).Single()));        // 100 + 200
+        Assert.Equal("300", run.Pref("GoldLong"));
+        Assert.Equal("1", run.Pref("missionstate1"));
         Assert.Equal("1", run.Pref("missionstate27"));
         Assert.Equal("2", run.Pref("TargetMissionValue"));
     }

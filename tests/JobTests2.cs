@@ -22,11 +22,12 @@ public class JobTests2
     public void J13_Settings_ToggleAndSaveMusicSoundAndNotifications()
     {
         string label(string row) => Setting + row + "/Toggle_Back/Toggle_Button/Label";
-        var run = PlayerRun.Start("wait 3\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\n"
+        var run = PlayerRun.Start("wait 3\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\ntap 240 700\nwait 1\nprint Ball\n"
             + "print " + label("Bgm_Sprite") + "\nprint SoundManager/Bgm\n"
             + "click " + Setting + "Bgm_Sprite/Toggle_Back\nclick " + Setting + "SoundEffect_Sprite/Toggle_Back\nclick " + Setting + "Push_Sprite/Toggle_Back\n"
             + "print " + label("Bgm_Sprite") + "\nprint " + label("SoundEffect_Sprite") + "\nprint " + label("Push_Sprite") + "\n"
             + "click " + Setting + "Close_Btn\nwait 0.5\nprint " + Ui + "11_Setting_Panel\nwait 1.5\nprint SoundManager/Bgm\n", Returning);
+        Assert.Equal("(0, 20.35, 0)", Pos(Printed(run, "Ball").Single()));   // a tap beside the board meets its backdrop: no swing
         Assert.Equal(new[] { "On", "Off" }, Printed(run, label("Bgm_Sprite")).Select(Text));
         var music = Printed(run, "SoundManager/Bgm");
         Assert.Matches("active=yes .*volume=[.0-9]*[1-9]", music[0]);       // playing
@@ -77,18 +78,20 @@ public class JobTests2
     public void J16_Tutorial_TapToHitThenUpgradeGuideEndsWithTheUpgrade()
     {
         // A first run. The round passes 300 m, so the picker unlocks ball 2 and closes before the guide shows.
-        var run = PlayerRun.Start("wait 3\nprint " + Guide + "Guide_Label\nwait 1\ntap\nwait 0.2\nprint " + Guide + "Guide_Label\nwait 8\n"
+        var run = PlayerRun.Start("wait 3\nprint " + Guide + "Guide_Label\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.98\n"
+            + "print " + Ui + "11_Setting_Panel\ntap\nwait 0.2\nprint " + Guide + "Guide_Label\nwait 8\n"
             + "click " + Accounts + "Collect_Btn\nwait 16\n"
             + "print " + Guide + "Mask_Sprite\nprint " + Guide + "Guide_Label\nprint " + Guide + "FingerPoint\nprint " + Guide + "UpgradeBtn\n"
-            + "print " + Ui + "6_Mission_Panel/Mission_Btn/Remind_Flag\n"
+            + "print " + Ui + "6_Mission_Panel/Mission_Btn/Remind_Flag\ntap\nwait 1\n"
             + "click " + Guide + "UpgradeBtn\nwait 1\nprint " + Ui + "9_Guide_Panel\nprint " + PowerPage + "info/Level_Label\n"
             + "print " + Ui + "6_Mission_Panel/Mission_Btn/Remind_Flag\n");
         var label = Printed(run, Guide + "Guide_Label");
         Assert.Matches("active=yes .*text=\"tap to hit\"", label[0]);
         Assert.Contains("active=no", label[1]);
+        Assert.Contains("active=no", Printed(run, Ui + "11_Setting_Panel").Single());     // the tutorial holds the menu's input
         Assert.Matches("active=yes .*text=\"tap to upgrade\"", label[2]);
         Assert.Contains("Mask_Sprite: active=yes", run.Output);
-        // The finger points at the strength upgrade button, lifted above the mask.
+        // The finger points at the strength upgrade button, lifted above the mask; a tap on the mask is no swing.
         Assert.Equal(Pos(Printed(run, Guide + "UpgradeBtn")[0]), Pos(Printed(run, Guide + "FingerPoint")[0]));
         string done = After(run, "> click " + Guide + "UpgradeBtn");
         Assert.Contains("android: showFeatureView()", done);
@@ -177,22 +180,28 @@ public class JobTests2
     {
         string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         string tab = Ui + "1_Upgrade_Panel/ScaleRoot/Anchor/UpgradeBack/Power_Tab";
-        string bgm = Setting + "Bgm_Sprite/Toggle_Back";
+        string bgm = Setting + "Bgm_Sprite/Toggle_Back", push = Setting + "Push_Sprite/Toggle_Back";
         var first = PlayerRun.Start("wait 3\nclick " + tab + "\nwait 0.5\nclick " + PowerPage + "UpgradeBtn\nwait 0.5\nclick " + PowerPage + "info/Back_Btn\nwait 0.5\n"
-            + "click " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\nclick " + bgm + "\nclick " + Setting + "Close_Btn\nwait 0.5\n"
+            + "click " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\nclick " + bgm + "\nclick " + push + "\nclick " + Setting + "Close_Btn\nwait 0.5\n"
             + Round + "click " + Accounts + "Collect_Btn\nwait 3\nquit\n", Returning + "S\tGoldLong\t1000\n", file);
         Assert.Equal("2", first.Pref("Stength_Level"));
 
         string record = Ui + "3_Distance_Panel/Slider_Root/Record_Slider/Record_Thumb/Record_Label";
         var next = PlayerRun.Start("wait 3\nprint " + GoldLabel + "\nprint " + PowerPage + "info/Level_Label\nprint " + record + "\n"
-            + "click " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\nprint " + bgm + "/Toggle_Button/Label\n", null, file);
+            + "click " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\nprint " + bgm + "/Toggle_Button/Label\n"
+            + "print " + push + "/Toggle_Button/Label\nfocus off\n", null, file);
         Assert.Equal(first.Pref("GoldLong"), Text(next, GoldLabel));
         Assert.Equal("等级 2", Text(next, PowerPage + "info/Level_Label"));
         Assert.Equal(first.Pref("MaxDistance") + "m", Text(next, record));
         Assert.Equal("Off", Text(next, bgm + "/Toggle_Button/Label"));
-        foreach (string key in new[] { "GoldLong", "Stength_Level", "HasBallMaxID", "MaxDistance", "missionvalue7", "missionvalue26", "IsBGMOn", "HasInit" })
+        Assert.Equal("Off", Text(next, push + "/Toggle_Button/Label"));
+        // The Android side kept its switch off: leaving asks it, and no alarm is set.
+        Assert.Contains("android: isNotificationOn()", After(next, "> focus off"));
+        Assert.DoesNotContain("android: setNotificationAlarm(", next.Output);
+        foreach (string key in new[] { "GoldLong", "Stength_Level", "HasBallMaxID", "MaxDistance", "missionvalue7", "missionvalue26", "IsBGMOn", "IsNotificationOn", "HasInit" })
             Assert.Equal(first.Pref(key), next.Pref(key));
         File.Delete(file);
+        File.Delete(file + ".notification");
     }
 
     [Fact]

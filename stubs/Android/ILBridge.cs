@@ -1,8 +1,10 @@
 // Stand-in for the game's Android side: the Java class org.roid.sharp.ILBridge that the game calls
 // through AndroidJavaClass. Each call prints one line "android: name(args)". The state is this
 // side's own: video and interstitial ads are available, no fake loading screen is shown, the
-// notification switch reads back what was set, and the server time is this machine's clock.
+// notification switch reads back what was set (kept, as a phone keeps it across restarts, in a small
+// file beside the prefs file), and the server time is this machine's clock.
 using System;
+using System.IO;
 
 namespace AndroidSide
 {
@@ -12,8 +14,8 @@ namespace AndroidSide
         static bool fakeLoadingOver = true;
         static bool videoReady = true;
         static bool interstitialReady = true;
-        static bool notificationOn = true;
         static string videoObject, videoMethod, videoReward;
+        static string SwitchFile => UnityEngine.PlayerPrefs.FilePath + ".notification";
 
         internal static void Log(string name, params object[] args)
         {
@@ -26,8 +28,8 @@ namespace AndroidSide
         public static long getServerTime() { Log("getServerTime"); return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
         public static bool isInterstitialReady() { Log("isInterstitialReady"); return interstitialReady; }
         public static void showInterstitial() { Log("showInterstitial"); }
-        public static void setNotificationStatus(bool isOn) { Log("setNotificationStatus", isOn); notificationOn = isOn; }
-        public static bool isNotificationOn() { Log("isNotificationOn"); return notificationOn; }
+        public static void setNotificationStatus(bool isOn) { Log("setNotificationStatus", isOn); File.WriteAllText(SwitchFile, isOn.ToString()); }
+        public static bool isNotificationOn() { Log("isNotificationOn"); return !File.Exists(SwitchFile) || bool.Parse(File.ReadAllText(SwitchFile)); }
         public static void setNotificationAlarm(bool isNextDay, int type, int index) { Log("setNotificationAlarm", isNextDay, type, index); }
         public static void logEvent(string type, string key, string value) { Log("logEvent", type, key, value); }
         public static void rate() { Log("rate"); }

@@ -327,10 +327,11 @@ namespace UnityEngine
             {
                 offset = offset + rb.velocity * sdt;
                 // Push out of the deepest solid overlap first, then look again (so a seam between two
-                // flat boxes does not snag).
+                // flat boxes does not snag). A contact within the contact offset that the body approaches
+                // is answered too, so the contact messages below see the speed after the contact.
                 for (int iter = 0; iter < 4; iter++)
                 {
-                    float best = 0f; Vector3 bn = Vector3.zero; int bi = -1, bj = -1;
+                    float best = -ContactOffset; Vector3 bn = Vector3.zero; int bi = -1, bj = -1;
                     for (int i = 0; i < own.Count; i++)
                     {
                         if (own[i].isTrigger) continue;
@@ -338,11 +339,11 @@ namespace UnityEngine
                         {
                             if (cand[j].isTrigger || !Meets(own[i], cand[j])) continue;
                             Contact(ownShape[i].Moved(offset), candShape[j], out Vector3 n, out float pen, out Vector3 p);
-                            if (pen > best) { best = pen; bn = n; bi = i; bj = j; }
+                            if (pen > best && (pen > 0f || Vector3.Dot(rb.velocity, n) < 0f)) { best = pen; bn = n; bi = i; bj = j; }
                         }
                     }
                     if (bi < 0) break;
-                    offset = offset + bn * best;
+                    offset = offset + bn * MathF.Max(best, 0f);
                     rb.velocity = Respond(rb.velocity, bn, own[bi].sharedMaterial, cand[bj].sharedMaterial);
                 }
                 for (int i = 0; i < own.Count; i++)
