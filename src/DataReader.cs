@@ -1,7 +1,7 @@
 /*
  * Reads the tab-separated text tables under Resources: a header row of field names, then one row
- * per record. Each cell fills the row's public field or property named by its column, parsed by
- * that member's type; empty cells and columns the row class lacks are skipped.
+ * per record. Each cell fills the row's public field named by its column, parsed by that field's
+ * type; empty cells and columns the row class lacks are skipped.
  */
 using System;
 using System.Collections.Generic;
@@ -21,17 +21,10 @@ public static class DataReader
 		return dict;
 	}
 
-	/// <summary>
-	/// A missing table gives an empty list, never null.
-	/// </summary>
 	public static List<TRow> LoadImportData<TRow>(string table) where TRow : new()
 	{
 		List<TRow> rows = new List<TRow>();
 		TextAsset asset = Resources.Load(table) as TextAsset;
-		if (asset == null)
-		{
-			return rows;
-		}
 		string[] lines = asset.text.Replace("\r", "").Split('\n');
 		string[] header = lines[0].Split('\t');
 		for (int i = 1; i < lines.Length; i++)
@@ -64,20 +57,14 @@ public static class DataReader
 	static void SetMember(object row, string name, string cell)
 	{
 		FieldInfo field = row.GetType().GetField(name);
-		PropertyInfo property = row.GetType().GetProperty(name);
 		if (field != null)
 		{
 			field.SetValue(row, Convert.ChangeType(cell, field.FieldType, CultureInfo.InvariantCulture));
-		}
-		else if (property != null && property.CanWrite)
-		{
-			property.SetValue(row, Convert.ChangeType(cell, property.PropertyType, CultureInfo.InvariantCulture));
 		}
 	}
 
 	static object GetMember(object row, string name)
 	{
-		FieldInfo field = row.GetType().GetField(name);
-		return field != null ? field.GetValue(row) : row.GetType().GetProperty(name).GetValue(row);
+		return row.GetType().GetField(name).GetValue(row);
 	}
 }

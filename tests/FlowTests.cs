@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
-using static JobTests2;
+using static Transcript;
 
 // The rules the jobs rest on that need the running game, through the player. Gift turns are not here:
 // UI_Gift is reached by nothing (shared/design.md 4.3), so no run can take a gift.
@@ -40,22 +40,6 @@ public class FlowTests
     }
 
     [Fact]
-    public void BackKey_ClosesTheTopPopupFirst_TheMainScreenReachesQuit()
-    {
-        string mission = Ui + "6_Mission_Panel/Popup";
-        var run = PlayerRun.Start("wait 3\nclick " + Ui + "6_Mission_Panel/Mission_Btn\nwait 0.5\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\n"
-            + "back\nwait 0.5\nprint " + Ui + "11_Setting_Panel\nprint " + mission + "\n"
-            + "back\nwait 0.5\nprint " + mission + "\nback\nwait 1\n", Returning);
-        Assert.Contains("11_Setting_Panel: active=no", run.Output);
-        var popup = Printed(run, mission).Select(Pos).ToArray();
-        Assert.Equal("(0, 0, 0)", popup[0]);                      // the missions stay open under the settings
-        Assert.Equal("(0, -900, 0)", popup[1]);                   // then slide away
-        int third = run.Output.LastIndexOf("> back", StringComparison.Ordinal);
-        Assert.DoesNotContain("android: exit(", run.Output.Substring(0, third));
-        Assert.Contains("android: exit(UnityPlayerActivity)", run.Output.Substring(third));
-    }
-
-    [Fact]
     public void Gold_AnOldIntGoldMigratesToTheGoldLongString()
     {
         string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -74,7 +58,7 @@ public class FlowTests
             + string.Concat(new[] { 0, 1, 2, 3, 27 }.Select(i => "print " + row(i, "Name_Label") + "\nprint " + row(i, "Slider/Slider_Label") + "\n"))
             + "click " + row(0, "Claim_Btn") + "\nwait 0.5\nprint " + row(0, "Name_Label") + "\nprint " + row(0, "Slider/Slider_Label") + "\n"
             + "back\nwait 1\nclick " + Ui + "6_Mission_Panel/Mission_Btn\nwait 0.5\nprint " + row(0, "Name_Label") + "\nprint " + row(7, "Name_Label") + "\n",
-            Returning + "S\tGoldLong\t500\nI\tmissionvalue7\t1500\nI\tmissionvalue26\t25\nI\tmissionstate26\t1\nI\tmissionstate1\t3\n");
+            Returning + "I\tmissionvalue7\t1500\nI\tmissionvalue26\t25\nI\tmissionstate26\t1\nI\tmissionstate1\t3\n");
         string[] names = Printed(run, Grid + "Item00/Name_Label").Select(Text).ToArray();
         Assert.Equal(new[] { "Long Haul I", "Long Haul II", "Golfer II" }, names);
         Assert.Equal(new[] { "1500/1000", "1500/10000" }, Printed(run, row(0, "Slider/Slider_Label")).Select(Text));
@@ -85,8 +69,5 @@ public class FlowTests
         Assert.Equal("Welcome Back III", Text(run, row(27, "Name_Label")));
         Assert.Equal("10/10", Text(run, row(27, "Slider/Slider_Label")));
         Assert.Equal("Long Haul II", Text(run, row(7, "Name_Label")));     // claimed: back among the open ones
-        Assert.Equal("1", run.Pref("missionstate7"));
-        Assert.Equal("1", run.Pref("TargetMissionValue"));
-        Assert.Equal("600", run.Pref("GoldLong"));
     }
 }

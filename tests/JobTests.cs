@@ -1,17 +1,13 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Transcript;
 
 // One short test a job of shared/jobs.md (J1 to J12), each through the player as a person would run it.
 // Scene 1 starts about 2.14 s in and the aim starts swinging then: a tap after `wait 3` is a Great swing.
 public class JobTests
 {
-    // A returning player: tutorial done (PlayerPrefsManager.SetBool stores ints), set up once, owning ball 1.
-    const string Returning = "I\tGuide_Swing\t0\nI\tGuide_Upgrade\t0\nI\tGuide_Click_Reward\t0\nI\tHasInit\t1\nI\tHasBallMaxID\t1\n";
-    const string Ui = "UI Root/";
-    const string GoldLabel = Ui + "1_Menu_Panel/Gold_Back/Gold_Label";
     const string Board = Ui + "10_Accounts_Panel/Board/";
     const string Upgrade = Ui + "1_Upgrade_Panel/ScaleRoot/Anchor/UpgradeBack/";
     const string BallGrid = Ui + "4_Ball_Panel/Popup/Clip_Panel/Scroll_View/Grid/";
@@ -132,15 +128,20 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WhatTheFlightMeets_CarSmokeAndObstacleCountedOnce()
+    public void J6_WhatTheFlightMeets_CarSmokeAndObstacleCounted()
     {
         // At strength 1 this swing runs into a car; at strength 6 this one hits a building on the road.
         const string collect = "click " + Board + "Collect_Btn\nwait 1\n";
-        var car = PlayerRun.Start("wait 3.02\ntap\nwait 10\nprint FxManager/SmokeFx\n" + collect, Returning + "S\tGoldLong\t300\n");
-        Assert.DoesNotContain("pos=(0, 0, 0)", Printed(car, "FxManager/SmokeFx").Single());    // the smoke stands where the car was
+        const string carPath = "RoadManager/Road_0/Road_0_point(Clone)/Car_0";
+        var car = PlayerRun.Start("wait 3.02\nprint " + carPath + "\ntap\nwait 10\nprint " + carPath + "\nprint FxManager/SmokeFx\n" + collect,
+            Returning + "S\tGoldLong\t300\n");
+        var seen = Printed(car, carPath);
+        Assert.Contains("active=yes", seen[0]);
+        Assert.Contains("active=no", seen[1]);                              // the car vanished
+        Assert.Equal(Pos(seen[0]), Pos(Printed(car, "FxManager/SmokeFx").Single()));   // in smoke where it stood
         Assert.Equal("1", car.Pref("missionvalue11"));                      // DESTROY_CAR
         var building = PlayerRun.Start("wait 3.22\ntap\nwait 10\n" + collect, Returning + "S\tGoldLong\t300\nI\tStength_Level\t6\n");
-        Assert.Equal("1", building.Pref("missionvalue12"));                 // HIT_BUILDING, counted once
+        Assert.Equal("1", building.Pref("missionvalue12"));                 // HIT_BUILDING
     }
 
     [Fact]
@@ -283,14 +284,6 @@ public class JobTests
         Assert.Equal("2", run.Pref("CharacterState2"));
         Assert.Equal("1", run.Pref("missionvalue28"));                       // UNLOCK_CHARACTER
     }
-
-    // The `print PATH` lines for PATH, in order.
-    static List<string> Printed(PlayerRun run, string path) => run.Lines.Where(l => l.StartsWith(path + ": ")).ToList();
-
-    // What the player printed after the command line `command`.
-    static string After(PlayerRun run, string command) => run.Output.Substring(run.Output.IndexOf(command) + command.Length);
-
-    static string Text(string line) => Regex.Match(line, "text=\"([^\"]*)\"").Groups[1].Value;
 
     static float Num(string line, string key) =>
         float.Parse(Regex.Match(line, " " + key + "=(-?[0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);

@@ -3,17 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Transcript;
 
 // Jobs J13 to J24 of shared/jobs.md, one short test each, through the player as a person would run it.
 public class JobTests2
 {
-    // A player past the tutorial (guide flags stored as ints, PlayerPrefsManager.SetBool), owning ball 1.
-    internal const string Returning = "I\tHasInit\t1\nI\tHasBallMaxID\t1\nI\tGuide_Swing\t0\nI\tGuide_Upgrade\t0\nI\tGuide_Click_Reward\t0\n";
-    internal const string Ui = "UI Root/";
     const string Setting = Ui + "11_Setting_Panel/Board/";
     const string Accounts = Ui + "10_Accounts_Panel/Board/";
     const string Guide = Ui + "9_Guide_Panel/";
-    const string GoldLabel = Ui + "1_Menu_Panel/Gold_Back/Gold_Label";
     const string PowerPage = Ui + "1_Upgrade_Panel/ScaleRoot/Anchor/UpgradeBack/Page_Parent/Power_Page/";
     // One round from the main screen: a Great swing, the flight, the result popup.
     const string Round = "wait 1\ntap\nwait 8\n";
@@ -59,14 +56,20 @@ public class JobTests2
     }
 
     [Fact]
-    public void J15_BackKey_ClosesThePopupThenQuitsFromTheMainScreen()
+    public void J15_BackKey_ClosesTheTopPopupFirstThenQuitsFromTheMainScreen()
     {
-        var run = PlayerRun.Start("wait 3\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\nback\nwait 0.5\n"
-            + "print " + Ui + "11_Setting_Panel\nback\nwait 1\nprint " + GoldLabel + "\n", Returning);
+        string mission = Ui + "6_Mission_Panel/Popup";
+        var run = PlayerRun.Start("wait 3\nclick " + Ui + "6_Mission_Panel/Mission_Btn\nwait 0.5\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\n"
+            + "back\nwait 0.5\nprint " + Ui + "11_Setting_Panel\nprint " + mission + "\n"
+            + "back\nwait 0.5\nprint " + mission + "\nback\nwait 1\nprint " + GoldLabel + "\n", Returning);
         Assert.Equal(0, run.ExitCode);
         string closed = Before(run, "android: exit(");
         Assert.Contains("dbg--UI_Popup--PopupHide:null", closed);
         Assert.Contains("11_Setting_Panel: active=no", closed);
+        var popup = Printed(run, mission).Select(Pos).ToArray();
+        Assert.Equal("(0, 0, 0)", popup[0]);                      // the missions stay open under the settings
+        Assert.Equal("(0, -900, 0)", popup[1]);                   // then slide away
+        Assert.Equal(3, Regex.Matches(closed, "> back\n").Count);              // the exit comes with the third back only
         // The exit quits the app: OnApplicationQuit sets the alarm and saves the offline time; no command runs after.
         string quit = After(run, "android: exit(UnityPlayerActivity)");
         Assert.Contains("android: setNotificationAlarm(", quit);
@@ -85,10 +88,10 @@ public class JobTests2
             + "print " + Ui + "6_Mission_Panel/Mission_Btn/Remind_Flag\ntap\nwait 1\n"
             + "click " + Guide + "UpgradeBtn\nwait 1\nprint " + Ui + "9_Guide_Panel\nprint " + PowerPage + "info/Level_Label\n"
             + "print " + Ui + "6_Mission_Panel/Mission_Btn/Remind_Flag\n");
+        Assert.Contains("active=no", Printed(run, Ui + "11_Setting_Panel").Single());     // the tutorial holds the menu's input
         var label = Printed(run, Guide + "Guide_Label");
         Assert.Matches("active=yes .*text=\"tap to hit\"", label[0]);
         Assert.Contains("active=no", label[1]);
-        Assert.Contains("active=no", Printed(run, Ui + "11_Setting_Panel").Single());     // the tutorial holds the menu's input
         Assert.Matches("active=yes .*text=\"tap to upgrade\"", label[2]);
         Assert.Contains("Mask_Sprite: active=yes", run.Output);
         // The finger points at the strength upgrade button, lifted above the mask; a tap on the mask is no swing.
@@ -285,24 +288,6 @@ public class JobTests2
         Assert.Contains("devlog--弹出LoopBanner广告：False\n", log);
     }
 
-    // ---- reading the transcript
-    internal static string[] Printed(PlayerRun run, string path) => run.Lines.Where(l => l.StartsWith(path + ": ")).ToArray();
-    internal static string Text(string line) => Regex.Match(line, "text=\"([^\"]*)\"").Groups[1].Value;
-    internal static string Text(PlayerRun run, string path) => Text(Printed(run, path).First());
-    internal static string Pos(string line) => Regex.Match(line, @"pos=(\([^)]*\))").Groups[1].Value;
+    // The pose part of a `print` line: position, euler angles and scale.
     static string Pose(string line) => Regex.Match(line, @"pos=.* scale=").Value;
-    internal static string After(PlayerRun run, string marker)
-    {
-        int i = run.Output.IndexOf(marker, StringComparison.Ordinal);
-        Assert.True(i >= 0, "not printed: " + marker);
-        return run.Output.Substring(i);
-    }
-    internal static string Before(PlayerRun run, string marker) => run.Output.Substring(0, run.Output.Length - After(run, marker).Length);
-    internal static string Between(PlayerRun run, string from, string to)
-    {
-        string rest = After(run, from);
-        int j = rest.IndexOf(to, from.Length, StringComparison.Ordinal);
-        return j < 0 ? rest : rest.Substring(0, j);
-    }
-    internal static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 }

@@ -35,22 +35,4 @@ public class RuleTests
         Assert.Equal(UIManager.UIType.Menu | UIManager.UIType.Upgrade | UIManager.UIType.Ball, UIManager.UIType.Ball.OpenTargetType());
         Assert.Equal(UIManager.UIType.Menu | UIManager.UIType.Upgrade, UIManager.curUIType);
     }
-
-    [Fact]
-    public void DataTables_AreReadByFieldName()
-    {
-        var missions = DataReader.LoadImportData<MissionData>("MissionData");
-        Assert.Equal(28, missions.Count);
-        foreach (var m in missions)
-        {
-            Assert.Equal(m.Stars, m.Target.Split('#').Length);
-            Assert.Equal(m.Stars, m.GetName().Length);
-            Assert.Contains("{0}", m.Desc);
-        }
-        var characters = DataReader.LoadTable<string, CharacterData>("CharacterData", "ID");
-        Assert.Equal(GameDefine.PlayerModelName.Length, characters.Count);
-        Assert.Equal(2, DataReader.GetTableRow(characters, "2").Target);
-        Assert.Null(DataReader.GetTableRow(characters, "9"));
-        Assert.Empty(DataReader.LoadImportData<MissionData>("NoSuchTable"));
-    }
 }

@@ -69,7 +69,7 @@ namespace DG.Tweening
         static int ForTarget(Component target, Func<Tween, bool> action)
         {
             int count = 0;
-            foreach (Tween t in TweenManager.Active.ToArray())
+            foreach (Tween t in TweenDriver.Active.ToArray())
                 if (ReferenceEquals(t.target, target) && !t.killed && action(t)) count++;
             return count;
         }
@@ -99,7 +99,7 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t)
         {
             if (t == null || t.killed || t.sequence != null || t == s) return s;
-            TweenManager.Remove(t);
+            TweenDriver.Remove(t);
             t.sequence = s;
             s.Add(t, t.duration, false);
             return s;

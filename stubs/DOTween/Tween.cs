@@ -8,22 +8,22 @@ using DG.Tweening.Core;
 namespace DG.Tweening.Core
 {
     /// <summary>Anything that can sit in a Sequence: a tween or a callback.</summary>
-    public abstract class ABSSequentiable
+    public abstract class SequenceItem
     {
-        internal float sequencedPosition; // start time inside the owning sequence
+        internal float startTime; // inside the owning sequence
     }
 
-    internal sealed class SequenceCallback : ABSSequentiable
+    internal sealed class SequenceCallback : SequenceItem
     {
         internal TweenCallback callback;
     }
 
     /// <summary>Holds the top-level tweens and advances them once per engine frame by scaled time.</summary>
-    internal static class TweenManager
+    internal static class TweenDriver
     {
         internal static readonly List<Tween> Active = new List<Tween>();
 
-        static TweenManager() { Engine.AfterUpdate += Update; }
+        static TweenDriver() { Engine.AfterUpdate += Update; }
 
         internal static void Add(Tween t) { Active.Add(t); }
         internal static void Remove(Tween t) { Active.Remove(t); }
@@ -48,7 +48,7 @@ namespace DG.Tweening
 
     public enum Ease { Linear, OutQuad, InBack, OutBack, OutBounce }
 
-    public abstract class Tween : ABSSequentiable
+    public abstract class Tween : SequenceItem
     {
         internal float duration, position;
         internal bool isPlaying = true, isBackwards, isComplete, autoKill = true, killed;
@@ -57,7 +57,7 @@ namespace DG.Tweening
         internal Component target;         // what DOPlayForward/DOPlayBackwards look for
         internal TweenCallback onComplete;
 
-        internal Tween() { TweenManager.Add(this); }
+        internal Tween() { TweenDriver.Add(this); }
 
         internal virtual bool TargetGone => false;
         internal abstract void Goto(float to); // move the playhead to `to` and apply the values there
@@ -90,7 +90,7 @@ namespace DG.Tweening
         internal void Kill()
         {
             killed = true;
-            TweenManager.Remove(this);
+            TweenDriver.Remove(this);
         }
 
         internal bool Play()
@@ -159,7 +159,7 @@ namespace DG.Tweening
     /// <summary>Tweens and callbacks laid out on one timeline, driven by the sequence's own time.</summary>
     public sealed class Sequence : Tween
     {
-        internal readonly List<ABSSequentiable> items = new List<ABSSequentiable>();
+        internal readonly List<SequenceItem> items = new List<SequenceItem>();
         int generation; // bumped on rewind, so a callback that restarts the sequence ends the current step
 
         internal Sequence() { ease = Ease.Linear; }
@@ -170,7 +170,7 @@ namespace DG.Tweening
             get
             {
                 bool any = false;
-                foreach (ABSSequentiable item in items)
+                foreach (SequenceItem item in items)
                     if (item is Tween t) { if (!t.TargetGone) return false; any = true; }
                 return any;
             }
@@ -182,9 +182,9 @@ namespace DG.Tweening
             position = to;
             if (to <= from) return; // nothing plays a sequence backwards; it only ever runs forward
             int gen = generation;
-            foreach (ABSSequentiable item in items.ToArray())
+            foreach (SequenceItem item in items.ToArray())
             {
-                float s = item.sequencedPosition;
+                float s = item.startTime;
                 if (item is SequenceCallback cb)
                 {
                     if (s <= to && (from < s || (from == 0f && s == 0f)))
@@ -214,17 +214,17 @@ namespace DG.Tweening
             isComplete = false;
         }
 
-        internal void Add(ABSSequentiable item, float length, bool prepend)
+        internal void Add(SequenceItem item, float length, bool prepend)
         {
             if (prepend)
             {
-                foreach (ABSSequentiable other in items) other.sequencedPosition += length;
-                item.sequencedPosition = 0f;
+                foreach (SequenceItem other in items) other.startTime += length;
+                item.startTime = 0f;
                 items.Insert(0, item);
             }
             else
             {
-                item.sequencedPosition = duration;
+                item.startTime = duration;
                 items.Add(item);
             }
             duration += length;

@@ -22,13 +22,9 @@ namespace UnityEngine
             offsets = source.offsets;
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
         public void SetColor(string property, Color value) { colors = new Dictionary<string, Color>(colors) { [property] = value }; }
-        public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : new Color(1f, 1f, 1f, 1f); }
 
         public void SetTextureOffset(string property, Vector2 offset) { offsets = new Dictionary<string, Vector2>(offsets) { [property] = offset }; }
-        public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
     }
 
     public class Renderer : Component
