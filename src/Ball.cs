@@ -510,7 +510,11 @@ public class Ball : MonoBehaviour
             
             ballRigid.AddForce(newVel);
 
-            MonoSingleton<FxManager>.Instance.ShowBounce(collision.contacts[0].point, collision.contacts[0].normal);
+            // OnCollisionExit brings no contact point, so that bounce shows no hit effect.
+            if (collision.contacts.Length > 0)
+            {
+                MonoSingleton<FxManager>.Instance.ShowBounce(collision.contacts[0].point, collision.contacts[0].normal);
+            }
             FXElastTrail();
 
             gameController.CurMissionManager.UpdateMissionValue(GameDefine.MISSIONTYPE.CLICK_BOUNCE_TIMES, 1);

@@ -19,7 +19,6 @@ public abstract class MonoSingleton<T> : MonoBehaviour
                 if (instance == null)
                 {
                     instance = new GameObject(string.Format("MonoSingleton<{0}>", typeof(T).ToString()), typeof(T)).GetComponent<T>();
-                    instance.Init();
                 }
             }
             return instance;

@@ -215,8 +215,8 @@ public class PlayerPrefsManager {
         // 老用户处理
         if (count == 0)
         {
-            count = 0;
-            for (int i = 1; i < int.MaxValue; ++i)
+            count = 1;
+            for (int i = 2; i < int.MaxValue; ++i)
             {
                 if (GetBool("HasBall_" + i.ToString()))
                 {
@@ -256,8 +256,8 @@ public class PlayerPrefsManager {
         // 老用户处理
         if (count == 0)
         {
-            count = 0;
-            for (int i = 1; i < int.MaxValue; ++i)
+            count = 1;
+            for (int i = 2; i < int.MaxValue; ++i)
             {
                 if (GetBool("HasBall_" + i.ToString()))
                 {

@@ -109,6 +109,7 @@ public class Timer
                 }
                 else
                 {
+                    isTimerStart = false;
                     if (OnTimeChange != null)
                     {
                         OnTimeChange(0);
@@ -118,7 +119,6 @@ public class Timer
                     {
                         OnTimeUp();
                     }
-                    isTimerStart = false;
                 }
             }
         }

@@ -1,7 +1,8 @@
 /*
  * Static helpers for visibility and UI hit tests, quadratic Bezier points, UI flag masks,
  * conditional activation and Unix time conversion. The main camera and the Camera array for NGUI's
- * UI cameras are looked up on first use and cached for later calls.
+ * UI cameras are looked up on first use and cached for later calls; the array is built again when
+ * the number of UI cameras changes.
  */
 using System;
 using UnityEngine;
@@ -37,7 +38,7 @@ public static class Tools  {
     {
         BetterList<UICamera>RootUICameras = UICamera.list ;
 
-        if(uiCam==null)//仅做数据初始化
+        if(uiCam==null || uiCam.Length != RootUICameras.size)//仅做数据初始化
         {
             int count=RootUICameras.size;
             uiCam = new Camera[count];

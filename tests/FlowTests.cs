@@ -40,12 +40,15 @@ public class FlowTests
     }
 
     [Fact]
-    public void Gold_AnOldIntGoldMigratesToTheGoldLongString()
+    public void OldSave_AnIntGoldMigratesToTheGoldLongString_BallFlagsToTheMaxBallId()
     {
+        // The old save kept one flag for each ball, and ball 1's was never set: balls 2 and 3 stay owned.
         string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-        var run = PlayerRun.Start("wait 3\nprint " + Ui + "1_Menu_Panel/Gold_Back/Gold_Label\n", Returning + "I\tGold\t777\n", file);
+        var run = PlayerRun.Start("wait 3\nprint " + Ui + "1_Menu_Panel/Gold_Back/Gold_Label\n",
+            Returning + "I\tGold\t777\nI\tHasBallMaxID\t0\nI\tHasBall_2\t1\nI\tHasBall_3\t1\n", file);
         Assert.Equal("777", Text(run, Ui + "1_Menu_Panel/Gold_Back/Gold_Label"));
         Assert.Contains("S\tGoldLong\t777", File.ReadAllLines(file));
+        Assert.Contains("I\tHasBallMaxID\t3", File.ReadAllLines(file));
         File.Delete(file);
     }
 

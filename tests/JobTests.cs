@@ -112,6 +112,12 @@ public class JobTests
         var y = Printed(run, "Ball").Select(l => Vec(l, "pos")[1]).ToList();
         Assert.Equal(3, y.Where((h, i) => i > 0 && h > 4f && y[i - 1] <= 4f).Count());   // lifted above 4 m three times
         Assert.Equal("3", run.Pref("missionvalue2"));                       // CLICK_BOUNCE_TIMES
+
+        // Taps on every frame also arm a bounce for the step the ball leaves the ground, which has no contact point.
+        var everyFrame = PlayerRun.Start("wait 3.28\ntap\nwait 3.9\n" + string.Concat(Enumerable.Repeat("tap\n", 60))
+            + "wait 8\nclick " + Board + "Collect_Btn\nwait 1\n", Returning);
+        Assert.DoesNotContain("Exception", everyFrame.Output);
+        Assert.Equal("3", everyFrame.Pref("missionvalue2"));
     }
 
     [Fact]

@@ -399,11 +399,13 @@ namespace UnityEngine
             if (p.other != null) Send(p.other, AttachedBody(p.other), "OnTriggerEnter", p.own);
         }
 
+        // An ended contact has no points, as in Unity.
         static void SendCollision(Pair p, string method)
         {
-            Send(p.own, p.body, method, new Collision { collider = p.other, contacts = new[] { new ContactPoint(p.point, p.normal) } });
+            bool exit = method == "OnCollisionExit";
+            Send(p.own, p.body, method, new Collision { collider = p.other, contacts = exit ? new ContactPoint[0] : new[] { new ContactPoint(p.point, p.normal) } });
             if (p.other != null)
-                Send(p.other, AttachedBody(p.other), method, new Collision { collider = p.own, contacts = new[] { new ContactPoint(p.point, -p.normal) } });
+                Send(p.other, AttachedBody(p.other), method, new Collision { collider = p.own, contacts = exit ? new ContactPoint[0] : new[] { new ContactPoint(p.point, -p.normal) } });
         }
     }
 }
