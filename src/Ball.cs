@@ -206,7 +206,7 @@ public class Ball : MonoBehaviour
         // vertical speed on each new contact, so it settles instead of bouncing in place.
         if (physicMat.bounciness > 0.5f)
         {
-            if (ballRigid.velocity.x < 5 && ballRigid.velocity.z < 5)
+            if (Mathf.Abs(ballRigid.velocity.x) < 5 && Mathf.Abs(ballRigid.velocity.z) < 5)
             {
                 ballRigid.velocity = new Vector3(ballRigid.velocity.x, ballRigid.velocity.y * 0.5f, ballRigid.velocity.z);
             }
@@ -393,6 +393,7 @@ public class Ball : MonoBehaviour
         // A Perfect swing passes through cars until BallChangeToCollision turns collision back on.
         if (curEvaluation == EularEvaluation.Perfect)
         {
+            startCollisionFrame = 0;
             SetBallCollisionWithCars(false);
         }
         else

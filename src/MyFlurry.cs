@@ -52,12 +52,11 @@ public class MyFlurry
 		}
 		else
 		{
-			// Counts above 100 report "100+". Multiples of 5 report the raw count, while other
-			// counts report a bucket number, e.g. 7 gives "2", so the two forms share one range of
-			// values.
+			// Counts above 100 report "100+". Other counts report a bucket of five, e.g. 6 to 10
+			// give "2".
 			if (times % 5 == 0)
 			{
-				timestr = times.ToString();
+				timestr = (times / 5).ToString();
 			}
 			else
 			{

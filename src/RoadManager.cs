@@ -619,6 +619,7 @@ public class RoadManager : MonoBehaviour
 
     void ResetCloudPos()
     {
+        nearstIndex = 0;
         for (int i = 0; i < cloudParent.childCount; i++)
         {
             // Clouds start 400 apart along z, in child order, beginning at z 0 plus the random

@@ -17,7 +17,11 @@ public class TestShake : MonoBehaviour {
         if (Isrun)
         {
             // A new tweener is created on each trigger with auto-kill turned off, and shakeTween
-            // holds only the latest one.
+            // holds only the latest one, so the previous one is killed first.
+            if (shakeTween != null)
+            {
+                shakeTween.Kill();
+            }
             shakeTween = transform.DOShakePosition(duration, stringth, vibrato, random, false, true).SetAutoKill(false).Pause();
             shakeTween.Restart(true);
             // Clearing the flag makes a single true value start exactly one shake.

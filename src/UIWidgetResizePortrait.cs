@@ -22,7 +22,7 @@ public class UIWidgetResizePortrait : MonoBehaviour {
 			if(uiWidgetHeight > height){
 				uiWidgetHeight = height;
 			}
-			if(uiWidgetWidth != uiWidget.width){
+			if(uiWidgetWidth != uiWidget.width || uiWidgetHeight != uiWidget.height){
 				uiWidget.width = uiWidgetWidth;
 				uiWidget.height = uiWidgetHeight;
 			}

@@ -119,7 +119,8 @@ public class UI_Ball : UI_Popup
         Debug.Log("dbg--UI_Ball--OnGolfClicked");
 		myBtn = button;
 		// The click is handled 0.2 seconds later in DelayOnGolfClicked. Only the most recent
-		// button is kept in myBtn, so a second click inside that window replaces the first.
+		// click is kept, so a second click inside that window replaces the first.
+		CancelInvoke("DelayOnGolfClicked");
 		Invoke("DelayOnGolfClicked", 0.2f);
 
 	}

@@ -126,6 +126,8 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
+        public static void Kill(this Tween t) => t.Kill();
+
         public static T Pause<T>(this T t) where T : Tween
         {
             if (t.sequence == null) t.isPlaying = false;

@@ -56,6 +56,7 @@ namespace UnityEngine
         // Timers count scaled time; they keep running while the object is inactive, as in Unity.
         public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddTimer(this, methodName, time, repeatRate);
+        public void CancelInvoke(string methodName) => Engine.CancelTimers(this, methodName);
 
         public Coroutine StartCoroutine(string methodName)
         {

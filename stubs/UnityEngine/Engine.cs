@@ -374,6 +374,12 @@ namespace UnityEngine
         internal static void AddTimer(MonoBehaviour mb, string method, float delay, float repeat) =>
             timers.Add(new Timer { owner = mb, method = method, due = Time.t + delay, repeat = repeat });
 
+        internal static void CancelTimers(MonoBehaviour mb, string method)
+        {
+            foreach (Timer t in timers)
+                if (t.owner == (object)mb && t.method == method) t.dead = true;
+        }
+
         static void RunTimers()
         {
             foreach (Timer t in timers.ToArray())
