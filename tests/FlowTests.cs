@@ -48,7 +48,7 @@ public class FlowTests
             Returning + "I\tGold\t777\nI\tHasBallMaxID\t0\nI\tHasBall_2\t1\nI\tHasBall_3\t1\n", file);
         Assert.Equal("777", Text(run, Ui + "1_Menu_Panel/Gold_Back/Gold_Label"));
         Assert.Contains("S\tGoldLong\t777", File.ReadAllLines(file));
-        Assert.Contains("I\tHasBallMaxID\t3", File.ReadAllLines(file));
+        Assert.Equal("3", run.Pref("HasBallMaxID"));
         File.Delete(file);
     }
 
