@@ -1,5 +1,5 @@
 // The player: does the engine's part. Registers the scenes and prefabs, loads scene 0, then runs frames and
-// reads commands from standard input, one a line (shared/design.md section 5). End of input quits.
+// reads commands from standard input, one a line. End of input quits.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,6 +1,6 @@
-// The player's world: scene 0 (loading), the world part of scene 1 (shared/scene.md section 4, steps 1-11,
-// then UiScene for the UI), and the prefabs, materials and placeholders the scripts load from Resources.
-// Art is blank: plain materials, empty renderers.
+// The player's world: scene 0 (loading), the world part of scene 1 (then UiScene for the UI), and the
+// prefabs, materials and placeholders the scripts load from Resources. Art is blank: plain materials,
+// empty renderers.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,18 +8,18 @@ using static Build;
 
 static class World
 {
-    // Layers (scene.md section 5).
+    // Layers.
     public const int Default = 0, Ui = 9, BallLayer = 12, City = 14, Boards = 15, Cars = 17, Items = 18, BallNoCars = 19, TriggerNoCars = 20;
 
     // Segment lengths: one loop is 2444.5 (10 roads) or 729.27 (3 low roads), RoadManager.cs:94-125.
     const float RoadLen = 244.45f, LowRoadLen = 243.09f;
 
-    // Scene-1 objects the UI builder (H8) may read.
+    // Scene-1 objects the UI builder may read.
     public static GameObject MainCameraObj, GameControllerObj, PlayerObj, FxManagerObj, SoundManagerObj;
 
     static PhysicMaterial floorMat;               // shared by RoadManager.FloorMaterial and every road floor
 
-    // ---------------------------------------------------------------- collision matrix (scene.md 5)
+    // ---------------------------------------------------------------- collision matrix
     public static void SetCollisionMatrix()
     {
         for (int l = 0; l < 32; l++)
@@ -52,7 +52,7 @@ static class World
     // ---------------------------------------------------------------- scene 1
     public static void BuildGameScene()
     {
-        // 1. Camera rig (CameraController) carrying the main camera; the views it eases between.
+        // Camera rig (CameraController) carrying the main camera; the views it eases between.
         var views = Go("Camera_Views");
         var normal = Go("NormalView", views).At(0, 22.5f, -7.5f);
         normal.transform.localEulerAngles = new Vector3(12f, 0, 0);
@@ -71,10 +71,10 @@ static class World
         camCtrl.MissionView = missionView.transform;
         camCtrl.PlayerView = playerView.transform;
 
-        // 2. UIRoot + UI camera (H8).
+        // UIRoot + UI camera.
         UiScene.BuildRoot();
 
-        // 3. SoundManager: one AudioSource child per field.
+        // SoundManager: one AudioSource child per field.
         SoundManagerObj = Go("SoundManager");
         var sound = Fill(Add<SoundManager>(SoundManagerObj));
         foreach (var src in SoundManagerObj.GetComponentsInChildren<AudioSource>(true))
@@ -83,14 +83,14 @@ static class World
         bgm.loop = true;
         bgm.volume = 0f;                                            // fades in (SoundManager.IEChangeBgmState)
 
-        // 4. FxManager.
+        // FxManager.
         FxManagerObj = Go("FxManager");
         Fill(Add<FxManager>(FxManagerObj));
 
-        // 5. Player: Animation + PlayerAnimator + PlayerController, skeleton with TransDicts, clubs, fx.
+        // Player: Animation + PlayerAnimator + PlayerController, skeleton with TransDicts, clubs, fx.
         BuildPlayer();
 
-        // 6. GameController + MissionManager (before SwingController, RoadManager, UI_Misc, UI_Upgrade).
+        // GameController + MissionManager (before SwingController, RoadManager, UI_Misc, UI_Upgrade).
         var swingRoot = Go("Swing").At(0, 20.35f, 0);               // GameController.SwingTra: slides out when hidden
         GameControllerObj = Go("GameController");
         var gc = Add<GameController>(GameControllerObj);
@@ -100,16 +100,16 @@ static class World
         gc.playerAnimator = PlayerObj.GetComponent<PlayerAnimator>();
         Set(gc, "ballCam", MainCameraObj.GetComponent<Camera>());
 
-        // 7. BestFlagObj (active; RoadManager.Awake shows or hides it).
+        // BestFlagObj (active; RoadManager.Awake shows or hides it).
         var best = Add<BestFlagObj>(Go("BestFlag"));
         best.disLabel = Child<UILabel>(best.gameObject, "Distance_Label");
         Go("Flag", best.gameObject);
 
-        // 8. ItemsToolManager.
+        // ItemsToolManager.
         var items = Add<ItemsToolManager>(Go("ItemsToolManager"));
         items.AirParentTra = Go("AirItems", items.gameObject).transform;
 
-        // 9. RoadManager with Border and cloud.
+        // RoadManager with Border and cloud.
         RenderSettings.skybox = Mat("Skybox");
         var roadObj = Go("RoadManager");
         var border = Go("Border", roadObj);
@@ -122,19 +122,19 @@ static class World
         road.FloorMaterial = FloorMat;
         gc.road = road;
 
-        // 10. SwingController: the aim, under the sliding Swing root.
+        // SwingController: the aim, under the sliding Swing root.
         var aim = Go("Aim", swingRoot);
         Go("Aim_Arrow", aim, typeof(MeshRenderer)).At(0, 0, 3f);
         gc.swingController = Add<SwingController>(aim);
 
-        // 11. ArrowAnimation, Platform, and the scene-only components (job J23), each on one object.
+        // ArrowAnimation, Platform, and the scene-only components, each on one object.
         var arrow = Go("Arrow").At(0, 20f, 2f);
         for (int i = 0; i < 2; i++) Go("Arrow_" + i, arrow, typeof(MeshRenderer)).GetComponent<MeshRenderer>().sharedMaterials = new[] { Mat("arrow") };
         Add<ArrowAnimation>(arrow);
         Add<Platform>(Go("Platform"));
         BuildDecor();
 
-        // 12-13. UIManager and the panels (H8).
+        // UIManager and the panels.
         UiScene.BuildManagerAndPanels();
     }
 
@@ -190,7 +190,7 @@ static class World
         return club;
     }
 
-    // Scene-only components (J23): each moves or sizes one object of its own.
+    // Scene-only components: each moves or sizes one object of its own.
     static void BuildDecor()
     {
         var decor = Go("Decor");

@@ -5,7 +5,7 @@ using Xunit;
 using static Transcript;
 
 // The rules the jobs rest on that need the running game, through the player. Gift turns are not here:
-// UI_Gift is reached by nothing (shared/design.md 4.3), so no run can take a gift.
+// UI_Gift is reached by nothing, so no run can take a gift.
 public class FlowTests
 {
     const string Accounts = Ui + "10_Accounts_Panel/Board/";

@@ -4,7 +4,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Transcript;
 
-// One short test a job of shared/jobs.md (J1 to J12), each through the player as a person would run it.
+// One short test a job of the play itself (hit, reward, bounce, upgrades, balls, missions, characters), each
+// through the player as a person would run it.
 // Scene 1 starts about 2.14 s in and the aim starts swinging then: a tap after `wait 3` is a Great swing.
 public class JobTests
 {
@@ -16,7 +17,7 @@ public class JobTests
     const string ShortRound = "wait 3.08\ntap\nwait 9\n";
 
     [Fact]
-    public void J1_StartAndLoad_BarsFillMusicFadesInFirstRunGold()
+    public void StartAndLoad_BarsFillMusicFadesInFirstRunGold()
     {
         var run = PlayerRun.Start("wait 1\nprint UI Root/Loading_Slider\nwait 1.1\nprint UI Root/Loading_Slider\n"
             + "wait 0.5\nprint " + Ui + "0_Loading_Panel/Loading_Slider\nprint SoundManager/Bgm\n"
@@ -37,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_HitTheBall_GreatSwingFliesLandsAndShowsTheReward()
+    public void HitTheBall_GreatSwingFliesLandsAndShowsTheReward()
     {
         const string label = Ui + "3_Distance_Panel/Slider_Root/Cur_Slider/Cur_Label";
         var run = PlayerRun.Start("wait 2.64\nprint Swing/Aim\nwait 0.36\ntap\nprint Swing/Aim\nprint " + Ui + "2_Misc_Panel/Evaluate_Sprite\n"
@@ -65,7 +66,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_CollectTheReward_GoldCountsUpAndTheRoundResets()
+    public void CollectTheReward_GoldCountsUpAndTheRoundResets()
     {
         var run = PlayerRun.Start(ShortRound + "print " + Board + "Gold_Label\nclick " + Board + "Collect_Btn\n"
             + "wait 0.5\nprint " + GoldLabel + "\nprint " + Ui + "2_Misc_Panel/Board_Sprite\n"
@@ -88,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_DoubleTheReward_VideoPaysTwice()
+    public void DoubleTheReward_VideoPaysTwice()
     {
         var run = PlayerRun.Start(ShortRound + "print " + Board + "Gold_Label\nclick " + Board + "Double_Btn\n"
             + "wait 3\nprint " + GoldLabel + "\nprint " + Ui + "10_Accounts_Panel\nprint Ball\n", Returning + "S\tGoldLong\t300\n");
@@ -103,7 +104,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_BounceTapInFlight_EveryCountedBounceLiftsTheBall()
+    public void BounceTapInFlight_EveryCountedBounceLiftsTheBall()
     {
         // A swing at -9.35 degrees meets the ground about 3.9 s after the tap; a tap every 0.1 s from then
         // bounces it at each of its next contacts (up to 3): each counted bounce must leave the ball rising.
@@ -121,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WhatTheFlightMeets_CoinAndBouncer()
+    public void WhatTheFlightMeets_CoinAndBouncer()
     {
         // At strength level 2 this Great swing takes a coin in the air and lands on a bouncer.
         var run = PlayerRun.Start("wait 3.1\ntap\nwait 4\nprint " + Ui + "2_Misc_Panel/Gold_Add_0/Gold_label\nprint " + GoldLabel + "\n"
@@ -134,7 +135,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WhatTheFlightMeets_CarSmokeAndObstacleCounted()
+    public void WhatTheFlightMeets_CarSmokeAndObstacleCounted()
     {
         // At strength 1 this swing runs into a car; at strength 6 this one hits a building on the road.
         const string collect = "click " + Board + "Collect_Btn\nwait 1\n";
@@ -151,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_UpgradeAStat_TwiceThenTooLittleGold()
+    public void UpgradeAStat_TwiceThenTooLittleGold()
     {
         const string page = Upgrade + "Page_Parent/Speed_Page/";
         var run = PlayerRun.Start("wait 3\nclick " + Upgrade + "Speed_Tab\nwait 0.5\nprint " + page + "UpgradeBtn/Price/Price_Label\n"
@@ -171,7 +172,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_FreeUpgradeByVideo_RaisesTheLevelWithNoGold()
+    public void FreeUpgradeByVideo_RaisesTheLevelWithNoGold()
     {
         // CurFreeUpgradeTime 1: the start's round reset is the 11th, with video ads ready.
         const string page = Upgrade + "Page_Parent/Power_Page/";
@@ -190,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_PickABall_OwnedIsKeptLockedIsNot()
+    public void PickABall_OwnedIsKeptLockedIsNot()
     {
         var run = PlayerRun.Start("wait 3\nclick " + Ui + "4_Ball_Panel/Ball_Btn\nwait 0.6\nprint " + Ui + "4_Ball_Panel/Popup\n"
             + "click " + BallGrid + "GolfButton_02\nwait 0.3\nprint Ball/Ball_Parent/Ball_1\nprint Ball/Ball_Parent/Ball_2\n"
@@ -211,7 +212,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_UnlockBallsByDistance_PickerOpensCupRollsAndCloses()
+    public void UnlockBallsByDistance_PickerOpensCupRollsAndCloses()
     {
         // At strength level 6 this Great swing flies 572 m: past the 300 m and 500 m unlocks.
         const string cup = Ui + "5_RewardCup_Panel/";
@@ -233,7 +234,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_Missions_ClaimPaysAdvancesAndUnlocksACharacter()
+    public void Missions_ClaimPaysAdvancesAndUnlocksACharacter()
     {
         // Two claimable stages (Welcome Back I, and the tutorial with Guide_Upgrade done), none claimed yet:
         // the target slider starts toward Golf Girl, the first character to unlock, who needs 2.
@@ -266,7 +267,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_Characters_PreviewUnlockKeepAndShowTheKeptOne()
+    public void Characters_PreviewUnlockKeepAndShowTheKeptOne()
     {
         // Two claimed stages: Golf Girl (row 1) is reached, DJ (row 2) and Tennis Girl (row 3) are locked.
         const string c = Ui + "7_Character_Panel/";

@@ -71,7 +71,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            // 1. Posted actions and a scene loading in the background.
+            // Posted actions and a scene loading in the background.
             List<Action> now = posted;
             posted = new List<Action>();
             foreach (Action a in now) Guard(a);
@@ -80,9 +80,9 @@ namespace UnityEngine
                 if (++loadingFrames > LoadFrames + 5) { AsyncOperation op = loading; loading = null; LoadScene(loadingIndex); op.isDone = true; }
                 else loading.progress = Math.Min(1f, loadingFrames / (float)LoadFrames);
             }
-            // 2. Start, once, before the first Update.
+            // Start, once, before the first Update.
             RunStarts();
-            // 3. Fixed steps.
+            // Fixed steps.
             fixedAcc += Time.deltaTime;
             while (fixedAcc >= Time.fixedDeltaTime - 1e-5f)
             {
@@ -95,15 +95,15 @@ namespace UnityEngine
                 finally { Time.inFixed = false; }
                 fixedAcc -= Time.fixedDeltaTime;
             }
-            // 4. Update, timers, coroutines.
+            // Update, timers, coroutines.
             Each("Update");
             RunTimers();
             RunRoutines();
-            // 5-7.
+            // Animations, LateUpdate, the player's hook.
             Animation.Tick(Time.deltaTime);
             Each("LateUpdate");
             if (AfterUpdate != null) Guard(AfterUpdate);
-            // 8. Destroy queue.
+            // Destroy queue.
             while (destroyQueue.Count > 0)
             {
                 Object o = destroyQueue[0];
@@ -113,7 +113,7 @@ namespace UnityEngine
             behaviours.RemoveAll(b => b.destroyed);
             routines.RemoveAll(r => r.done);
             timers.RemoveAll(t => t.dead);
-            // 9. Time and input.
+            // Time and input.
             Time.Advance();
             Input.Clear();
         }

@@ -5,8 +5,9 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Transcript;
 
-// Jobs J13 to J24 of shared/jobs.md, one short test each, through the player as a person would run it.
-public class JobTests2
+// One short test a job around the rounds (settings, prompts, back key, tutorial, offline reward, leaving, ads,
+// Android messages, saved progress, quality, scene components), each through the player as a person would run it.
+public class SessionJobTests
 {
     const string Setting = Ui + "11_Setting_Panel/Board/";
     const string Accounts = Ui + "10_Accounts_Panel/Board/";
@@ -16,7 +17,7 @@ public class JobTests2
     const string Round = "wait 1\ntap\nwait 8\n";
 
     [Fact]
-    public void J13_Settings_ToggleAndSaveMusicSoundAndNotifications()
+    public void Settings_ToggleAndSaveMusicSoundAndNotifications()
     {
         string label(string row) => Setting + row + "/Toggle_Back/Toggle_Button/Label";
         var run = PlayerRun.Start("wait 3\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\ntap 240 700\nwait 1\nprint Ball\n"
@@ -39,7 +40,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J14_RatePrompt_OnTheCountedRoundEnd_RatesThenGoesOnToUnlock()
+    public void RatePrompt_OnTheCountedRoundEnd_RatesThenGoesOnToUnlock()
     {
         // One round end left on the counter; the best distance already passes balls 2 and 3.
         var run = PlayerRun.Start("wait 3\n" + Round + "click " + Accounts + "Collect_Btn\nwait 3\n"
@@ -56,7 +57,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J15_BackKey_ClosesTheTopPopupFirstThenQuitsFromTheMainScreen()
+    public void BackKey_ClosesTheTopPopupFirstThenQuitsFromTheMainScreen()
     {
         string mission = Ui + "6_Mission_Panel/Popup";
         var run = PlayerRun.Start("wait 3\nclick " + Ui + "6_Mission_Panel/Mission_Btn\nwait 0.5\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.5\n"
@@ -78,7 +79,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J16_Tutorial_TapToHitThenUpgradeGuideEndsWithTheUpgrade()
+    public void Tutorial_TapToHitThenUpgradeGuideEndsWithTheUpgrade()
     {
         // A first run. The round passes 300 m, so the picker unlocks ball 2 and closes before the guide shows.
         var run = PlayerRun.Start("wait 3\nprint " + Guide + "Guide_Label\nclick " + Ui + "1_Menu_Panel/Top_Menu/Setting_Btn\nwait 0.98\n"
@@ -109,7 +110,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J17_OfflineReward_CollectPaysThroughTheVideoCallback_DoublePaysTwice()
+    public void OfflineReward_CollectPaysThroughTheVideoCallback_DoublePaysTwice()
     {
         string prefs = Returning + "S\tGoldLong\t1000\nS\tLastOfflineTime\t" + (Now() - 1000) + "\n";
         string show = "wait 3\nprint " + Accounts + "Type_Label\nprint " + Accounts + "Gold_Label\n";
@@ -132,7 +133,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J18_Leaving_SetsTheNotificationAlarm()
+    public void Leaving_SetsTheNotificationAlarm()
     {
         var run = PlayerRun.Start("wait 3\nfocus off\nfocus on\nquit\n", Returning);
         // No gift taken yet, so the gift is due first: type 0. From 7 pm it is set for the next day.
@@ -144,7 +145,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J19_Interstitial_AfterThirtySeconds_NotWhileTheRateIsDue()
+    public void Interstitial_AfterThirtySeconds_NotWhileTheRateIsDue()
     {
         // Round 1 ends past 30 s of play: an interstitial. Round 2 comes soon after, one play: none.
         var run = PlayerRun.Start("wait 3\nwait 1\ntap\nwait 30\nclick " + Accounts + "Collect_Btn\nwait 3\n"
@@ -159,7 +160,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J20_AndroidMessages_PayGoldResetAndSetFocus()
+    public void AndroidMessages_PayGoldResetAndSetFocus()
     {
         const string result = Accounts + "Gold_Label";
         var run = PlayerRun.Start("wait 3\nsend GameController callback_nameGetFinalReward 40\nwait 1\nprint " + GoldLabel + "\n"
@@ -179,7 +180,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J21_SavedProgress_IsAsItWasOnTheNextStart()
+    public void SavedProgress_IsAsItWasOnTheNextStart()
     {
         string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         string tab = Ui + "1_Upgrade_Panel/ScaleRoot/Anchor/UpgradeBack/Power_Tab";
@@ -208,7 +209,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J22_Quality_RatedFromThisMachinesMemory_RoadsShadowsAndSoundFollow()
+    public void Quality_RatedFromThisMachinesMemory_RoadsShadowsAndSoundFollow()
     {
         var run = PlayerRun.Start("wait 3\nprint RoadManager/Road_2\nprint RoadManager/Road_9\nprint PlayerRealTimeShadow(Clone)\n", Returning);
         int mem = int.Parse(Regex.Match(run.Output, @"\nMem: (\d+)").Groups[1].Value);
@@ -228,7 +229,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J23_SceneComponents_MoveAndSizeTheirObjects()
+    public void SceneComponents_MoveAndSizeTheirObjects()
     {
         string[] moving = { "Decor/Windmill", "Decor/Balloon", "Decor/Sign", "Decor/Fan", "Decor/FlyCam", "Arrow/Arrow_0" };
         string prints = string.Concat(moving.Select(p => "print " + p + "\n"));
@@ -257,7 +258,7 @@ public class JobTests2
     }
 
     [Fact]
-    public void J24_AdHooks_LogAndCallTheAndroidSide()
+    public void AdHooks_LogAndCallTheAndroidSide()
     {
         // Nothing in the game calls MyAdvertisementManager, and its statics need no scene: called in process.
         var saved = Console.Out;
