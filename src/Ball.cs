@@ -241,8 +241,8 @@ public class Ball : MonoBehaviour
 
     private void Init()
     {
-        ballRigid = (Rigidbody)GetComponent<Rigidbody>();
-        physicMat = (PhysicMaterial)GetComponent<SphereCollider>().sharedMaterial;
+        ballRigid = GetComponent<Rigidbody>();
+        physicMat = GetComponent<SphereCollider>().sharedMaterial;
         fx_Parent = transform.Find("Fx_Point").transform;
 
         perfectTrail = fx_Parent.Find("Trail_1").gameObject;
@@ -434,7 +434,7 @@ public class Ball : MonoBehaviour
         BounCiness_Start = MonoSingleton<GameController>.Instance.GetElastic();
         if (physicMat == null)
         {
-            physicMat = (PhysicMaterial)GetComponent<SphereCollider>().sharedMaterial;
+            physicMat = GetComponent<SphereCollider>().sharedMaterial;
         }
         if (physicMat != null)
         {

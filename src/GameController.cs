@@ -500,12 +500,11 @@ public class GameController : MonoSingleton<GameController> {
 		Debug.Log("!! GameController GetReward =====" + name);
 		if(isOffline)
 		{
-			int reward = offLineReward;
 			// The offline reward is paid only when the Android bridge calls back
 			// callback_nameoffLineReward. The reward amount is passed as a string, and the handler
 			// reads it from the text after the first '|'.
 			AndroidJavaClass jc = new AndroidJavaClass("org.roid.sharp.ILBridge");
-			jc.CallStatic("setVideoCompleteCallback",name,"callback_nameoffLineReward",reward+"");
+			jc.CallStatic("setVideoCompleteCallback",name,"callback_nameoffLineReward",offLineReward+"");
 			jc.CallStatic("mediaLoadVideo",1);
 			Debug.Log("!! 关闭。。。。。。。");
 

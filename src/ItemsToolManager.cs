@@ -191,8 +191,7 @@ public class ItemsToolManager : SingletonUnity<ItemsToolManager>
 			{
 				// Index 0 is the coin prefab; the pool grows when more air items are needed than
 				// exist.
-				int tempindex = 0;
-				string itemname = ItemNameList[tempindex];
+				string itemname = ItemNameList[0];
 
 				GameObject item = Instantiate(Resources.Load("Prefabs/" + itemname)) as GameObject;
 				GameItemTool.ItemType itemtype = GameItemTool.ItemType.AirGold;

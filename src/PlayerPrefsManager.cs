@@ -133,8 +133,7 @@ public class PlayerPrefsManager {
             // once. A real balance never serialises as "00".
             if(PlayerPrefs.GetString("GoldLong","00").Equals("00"))
             {
-                long tempLong = (long)PlayerPrefs.GetInt("Gold", 0);
-                PlayerPrefs.SetString ("GoldLong", tempLong.ToString ());
+                PlayerPrefs.SetString ("GoldLong", PlayerPrefs.GetInt("Gold", 0).ToString ());
             }
             // Also refreshes the cached goldLong that the setter compares against.
             goldLong=long.Parse (PlayerPrefs.GetString("GoldLong","0"));

@@ -161,14 +161,12 @@ public class SwingController : MonoSingleton<SwingController>
 		forceAngle = fixedForceAngle;
 		forceAngle.x = _angle;
 
-		float _force = 1;
-
 		// Calling GetForce also counts a Perfect toward the mission, so each extra call adds to
 		// the count.
 		if(GetInputEvaluate() == EularEvaluation.Perfect) {
 			MonoSingleton<GameController>.Instance.CurMissionManager.UpdateMissionValue(GameDefine.MISSIONTYPE.PERFECT_TIMES, 1);
 		}
 
-        return forceAngle.normalized * inertialForce * _force;
+        return forceAngle.normalized * inertialForce;
 	}
 }

@@ -163,7 +163,7 @@ public class UIManager : MonoSingleton<UIManager> {
 			if (isBackListnerEnabled && !ui_load.IsShowing) {
 				// Only an exact Account or Gift value blocks the key; a combined flag value does
 				// not match these cases.
-				switch ((UIType)curUIType) {
+				switch (curUIType) {
 				// Player can't press back button if it's one these
 				case UIType.Account:
 				case UIType.Gift:

@@ -667,8 +667,8 @@ public class UI_Ball : UI_Popup
 		temp.transform.localPosition = new Vector3(Screen.width/2,-400,0);
         Debug.Log("dbg--屏幕的高度是："+ Screen.height+ "对象高度："+ temp.GetComponent<UISprite>().height); 
 		temp.transform.localScale = new Vector3(1,1,1);
-        temp.GetComponent<UISprite>().width = (int)Screen.width*3;
-		temp.GetComponent<UISprite>().height = (int)150;
+        temp.GetComponent<UISprite>().width = Screen.width*3;
+		temp.GetComponent<UISprite>().height = 150;
 		temp.GetComponent<UISprite>().color = new Color(0,0,0,0);
 		temp.gameObject.SetActive(true);     
 	}

@@ -187,8 +187,7 @@ public class UI_RewardCup : UI_Normal
 
     public override void ResetUI()
     {
-        int curLevel = MonoSingleton<GameController>.Instance.CurUnlockMaxBallId;
-        curNum = curLevel;
+        curNum = MonoSingleton<GameController>.Instance.CurUnlockMaxBallId;
         label_0.text = curNum.ToString();
         // Counters hold the bonus times 100, so a bonus of 0.15 shows as "+ 15%".
         speedCounter.SetValueDirectly(Mathf.RoundToInt(Singleton<DataCalManager>.Instance.GetPowerShow(curNum) * 100));

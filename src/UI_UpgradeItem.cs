@@ -111,8 +111,7 @@ public class UI_UpgradeItem : MonoBehaviour
 		if (index == GOLD_INDEX)	//index=3   资金格
 		{
 	
-			int curdescriptionPercent = GetDescriptionPercent(index, curlevel);
-			curValueLabel.text = curdescriptionPercent.ToString();
+			curValueLabel.text = GetDescriptionPercent(index, curlevel).ToString();
 		}
 		else
 		{
