@@ -611,7 +611,7 @@ public class GameController : MonoSingleton<GameController> {
 			// The idle time is capped at one hour. For example, with an average level of 1 the
 			// ratio is 0.27, so one hour pays (int)(0.27 × 3600) = 972 coins.
 			if(time > MAX_OFFLINE_SEC)
-				time = 3600;
+				time = (long)MAX_OFFLINE_SEC;
 			offLineReward =  GetOfflineValue(time);
 			isOffline = true;
 			MonoSingleton<UIManager>.Instance.ui_Accounts.SetGoldAndType(true,offLineReward);
@@ -893,15 +893,15 @@ public class GameController : MonoSingleton<GameController> {
 		int index = UnityEngine.Random.Range(0,array.Count);
 		if(array[index] == PlayerPrefsManager.Stength_Level)
 		{
-			return 0;
+			return UI_UpgradeItem.STRENGTH_INDEX;
 		}
 		else if(array[index] == PlayerPrefsManager.Speed_Level)
 		{
-			return 1;
+			return UI_UpgradeItem.SPEED_INDEX;
 		} 
 		else if(array[index] == PlayerPrefsManager.Elasticity_Level)
 		{
-			return 2;
+			return UI_UpgradeItem.ELASTICITY_INDEX;
 		}
 		else
 		{
@@ -995,7 +995,7 @@ public class GameController : MonoSingleton<GameController> {
 				}
 				else
 				{
-					long OfflineTargetTime = PlayerPrefsManager.LastOfflineTime + 2 * 60 ;
+					long OfflineTargetTime = PlayerPrefsManager.LastOfflineTime + OFFLINE_MIN_TIME ;
 					if(localTargetTime > OfflineTargetTime)
 					{
 						Platform.SetNotificationAlarm(isNextDay,1,randomIndex);

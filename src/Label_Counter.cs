@@ -68,7 +68,7 @@ public class Label_Counter  {
 		}else if(t<STAY_NORMALIZED_TIME){
 			label.transform.localScale = Vector3.one*(1+bigger_ratio);
 		}else{   
-			label.transform.localScale = Vector3.one*(1+(1.0f-t)/(1-STAY_NORMALIZED_TIME)*bigger_ratio);
+			label.transform.localScale = Vector3.one*(1+(SMALLER_NORMALIZED_TIME-t)/(SMALLER_NORMALIZED_TIME-STAY_NORMALIZED_TIME)*bigger_ratio);
 		}
 
 	}

@@ -47,9 +47,9 @@ public class MissionManager : MonoBehaviour
 			{
 				temptarget = PlayerPrefsManager.Gold;
 				// Clamped to int.MaxValue because the stored value is an int.
-				if (temptarget > 0x7fffffff)
+				if (temptarget > int.MaxValue)
 				{
-					temptarget = 0x7fffffff;
+					temptarget = int.MaxValue;
 				}
 				PlayerPrefsManager.SetMissionValue(((int)GameDefine.MISSIONTYPE.COLLECT_COINS).ToString(), (int)temptarget);
 
@@ -70,9 +70,9 @@ public class MissionManager : MonoBehaviour
 			if (temptarget < value)
 			{
 				temptarget = value;
-				if (temptarget > 0x7fffffff)
+				if (temptarget > int.MaxValue)
 				{
-					temptarget = 0x7fffffff;
+					temptarget = int.MaxValue;
 				}
 				PlayerPrefsManager.SetMissionValue(((int)missiontype).ToString(), (int)temptarget);
 			}
@@ -81,9 +81,9 @@ public class MissionManager : MonoBehaviour
 		{
 			temptarget = PlayerPrefsManager.GetMissionValue(((int)missiontype).ToString());
 			temptarget += value;
-			if (temptarget > 0x7fffffff)
+			if (temptarget > int.MaxValue)
 			{
-				temptarget = 0x7fffffff;
+				temptarget = int.MaxValue;
 			}
 			PlayerPrefsManager.SetMissionValue(((int)missiontype).ToString(), (int)temptarget);
 		}

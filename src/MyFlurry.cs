@@ -149,7 +149,7 @@ public class MyFlurry
 		// Type 0 is strength, 1 speed and 2 bounciness; other values log nothing.
 		switch (upgradetype)
 		{
-			case 0:
+			case UI_UpgradeItem.STRENGTH_INDEX:
 				if (adupgrade)
 				{
 					Platform.FlurryLogEventMap(TYPE_UPGRADE, "strength_tap", "adUpgrade");
@@ -159,7 +159,7 @@ public class MyFlurry
 					Platform.FlurryLogEventMap(TYPE_UPGRADE, "strength_tap", balllevel.ToString());
 				}
 				break;
-			case 1:
+			case UI_UpgradeItem.SPEED_INDEX:
 				if (adupgrade)
 				{
 					Platform.FlurryLogEventMap(TYPE_UPGRADE, "speed_tap", "adUpgrade");
@@ -169,7 +169,7 @@ public class MyFlurry
 					Platform.FlurryLogEventMap(TYPE_UPGRADE, "speed_tap", balllevel.ToString());
 				}
 				break;
-			case 2:
+			case UI_UpgradeItem.ELASTICITY_INDEX:
 				if (adupgrade)
 				{
 					Platform.FlurryLogEventMap(TYPE_UPGRADE, "bounciness_tap", "adUpgrade");

@@ -81,7 +81,7 @@ public class PlayerAnimator : MonoBehaviour
     }
     void DelayGolfFly()
     {
-        m_animation["Swing"].speed = 1f;
+        m_animation["Swing"].speed = PERFECT_SWING_SPEED;
         OnSwingAnimationDone();
     }
 
@@ -97,7 +97,7 @@ public class PlayerAnimator : MonoBehaviour
                 isFeaturePlaying = false;
                 break;
             case EularEvaluation.Perfect:
-                m_animation["Swing"].speed = 1f;
+                m_animation["Swing"].speed = PERFECT_SWING_SPEED;
                 isFeaturePlaying = true;
                 break;
             default:

@@ -515,7 +515,7 @@ public class RoadManager : MonoBehaviour
         borderParent = transform.Find("Border");
 		Transform left = borderParent.Find("Collider_L");
 		Vector3 leftPos = left.localPosition;
-		leftPos.x = -560;
+		leftPos.x = -BORDER_WIDTH;
 		left.localPosition = leftPos;
 
 		leftPos.x = BORDER_WIDTH;

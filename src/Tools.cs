@@ -51,9 +51,9 @@ public static class Tools  {
         for(int i=0;i<RootUICameras.size;i++)
         {
             Ray ray = uiCam[i].ScreenPointToRay(touchPos);
-            // The ray is 10 units long, and the 1 << 9 mask lets it hit colliders on layer 9 only;
+            // The ray is 10 units long, and the UILayers mask lets it hit colliders on layer 9 only;
             // any hit counts as being over UI.
-            if (Physics.Raycast(ray, RAY_LENGTH, 1 << 9))
+            if (Physics.Raycast(ray, RAY_LENGTH, UIManager.UILayers))
             {
                 return true ;
             }

@@ -154,7 +154,7 @@ public class UI_Guide : UI_Base
         MonoSingleton<UIManager>.Instance.isBackListnerEnabled = false;
         MonoSingleton<UIManager>.Instance.ShowPopupDisabledOtherPanel(UIManager.UIType.None);
         //Guide need change upgrade page to basic.
-        MonoSingleton<UIManager>.Instance.ui_Upgrade.ChangePage(0);
+        MonoSingleton<UIManager>.Instance.ui_Upgrade.ChangePage(UI_Upgrade.STRENGTH_INDEX);
 
         MyFlurry.GuideShowClick();
     }
@@ -190,15 +190,15 @@ public class UI_Guide : UI_Base
         MonoSingleton<UIManager>.Instance.ShowPopupDisabledOtherPanel(UIManager.UIType.Upgrade);
 
         MyFlurry.GuideShowUpgrade();
-        MonoSingleton<UIManager>.Instance.ui_Upgrade.ChangePage(0);
+        MonoSingleton<UIManager>.Instance.ui_Upgrade.ChangePage(UI_Upgrade.STRENGTH_INDEX);
         // Invoke runs in scaled time, so this must not be called while timeScale is 0.
         Invoke("ShowHighLightAndFinger", 0.5f);
     }
     public void ShowHighLightAndFinger()
     {
         ShowGuideLabel(GUIDE_UPGRADE_TEXT);
-        ChangePanelToGuide(MonoSingleton<UIManager>.Instance.ui_Upgrade.UpgradePages[0].BtnSp.transform);
-        ShowFinger(MonoSingleton<UIManager>.Instance.ui_Upgrade.UpgradePages[0].BtnSp.transform.localPosition);
+        ChangePanelToGuide(MonoSingleton<UIManager>.Instance.ui_Upgrade.UpgradePages[UI_Upgrade.STRENGTH_INDEX].BtnSp.transform);
+        ShowFinger(MonoSingleton<UIManager>.Instance.ui_Upgrade.UpgradePages[UI_Upgrade.STRENGTH_INDEX].BtnSp.transform.localPosition);
     }
 
     public void OnUpgradeGuideDone()

@@ -230,9 +230,9 @@ public class UI_RewardCup : UI_Normal
             //代表是在设置索引0的锚点位置
             if (isCurLabel_0)
             {
-                label_0.transform.DOLocalMoveY(-80, NUMBER_MOVE_TIME);
+                label_0.transform.DOLocalMoveY(-NUMBER_SPACE_Y, NUMBER_MOVE_TIME);
                 label_1.text = curNum.ToString();
-                label_1.transform.localPosition = Vector3.up * 80;
+                label_1.transform.localPosition = Vector3.up * NUMBER_SPACE_Y;
                 label_1.transform.DOLocalMoveY(NUMBER_MOVE_Y, NUMBER_MOVE_TIME).OnComplete(() =>
                 {
                     CountMove();
@@ -241,9 +241,9 @@ public class UI_RewardCup : UI_Normal
             //代表是在设置索引1的锚点位置
             else
             {
-                label_1.transform.DOLocalMoveY(-80, NUMBER_MOVE_TIME);
+                label_1.transform.DOLocalMoveY(-NUMBER_SPACE_Y, NUMBER_MOVE_TIME);
                 label_0.text = curNum.ToString();
-                label_0.transform.localPosition = Vector3.up * 80;
+                label_0.transform.localPosition = Vector3.up * NUMBER_SPACE_Y;
                 label_0.transform.DOLocalMoveY(NUMBER_MOVE_Y, NUMBER_MOVE_TIME).OnComplete(() =>
                 {
                     CountMove();
@@ -274,9 +274,9 @@ public class UI_RewardCup : UI_Normal
         //代表是在设置索引0的锚点位置
         if (isCurLabel_0)
         {
-            label_0.transform.DOLocalMoveY(-80, NUMBER_MOVE_TIME);
+            label_0.transform.DOLocalMoveY(-NUMBER_SPACE_Y, NUMBER_MOVE_TIME);
             label_1.text = curNum.ToString();
-            label_1.transform.localPosition = Vector3.up * 80;
+            label_1.transform.localPosition = Vector3.up * NUMBER_SPACE_Y;
             label_1.transform.DOLocalMoveY(NUMBER_MOVE_Y, NUMBER_MOVE_END_TIME).OnComplete(() =>
             {
                 CountMove();
@@ -285,9 +285,9 @@ public class UI_RewardCup : UI_Normal
         //代表是在设置索引1的锚点位置
         else
         {
-            label_1.transform.DOLocalMoveY(-80, NUMBER_MOVE_TIME);
+            label_1.transform.DOLocalMoveY(-NUMBER_SPACE_Y, NUMBER_MOVE_TIME);
             label_0.text = curNum.ToString();
-            label_0.transform.localPosition = Vector3.up * 80;
+            label_0.transform.localPosition = Vector3.up * NUMBER_SPACE_Y;
             label_0.transform.DOLocalMoveY(NUMBER_MOVE_Y, NUMBER_MOVE_END_TIME).OnComplete(() =>
             {
                 CountMove();

@@ -51,9 +51,9 @@ public class UI_Setting : UI_Popup {
         // Filled in Init, which runs before Start; RegisterEvent and ResetUI rely on all three
         // slots being set.
         toggles = new myToggle[3];
-        toggles[0] = new myToggle(target.Find("Bgm_Sprite"));
-        toggles[1] = new myToggle(target.Find("SoundEffect_Sprite"));
-        toggles[2] = new myToggle(target.Find("Push_Sprite"));
+        toggles[BGM] = new myToggle(target.Find("Bgm_Sprite"));
+        toggles[SOUND_EFFECT] = new myToggle(target.Find("SoundEffect_Sprite"));
+        toggles[PUSH] = new myToggle(target.Find("Push_Sprite"));
     }
 
     /// <summary>
@@ -66,9 +66,9 @@ public class UI_Setting : UI_Popup {
         UIEventListener.Get(closeButton).RegisterButtonMethod(PopupHide, uiType, false);
         UIEventListener.Get(creditButton).RegisterButtonMethod(OnCreditButtonClicked, uiType, true);
         //Toggle isOn
-        toggles[0].RegisterButtonEvent(OnBgmButtonClicked);
-        toggles[1].RegisterButtonEvent(OnSoundEffectButtonClicked);
-        toggles[2].RegisterButtonEvent(OnPushButtonClicked);
+        toggles[BGM].RegisterButtonEvent(OnBgmButtonClicked);
+        toggles[SOUND_EFFECT].RegisterButtonEvent(OnSoundEffectButtonClicked);
+        toggles[PUSH].RegisterButtonEvent(OnPushButtonClicked);
     }
 
     private void OnCreditButtonClicked(GameObject button)
@@ -84,7 +84,7 @@ public class UI_Setting : UI_Popup {
         // button and the saved state may differ for a moment.
         bool isOn = PlayerPrefsManager.IsBGMOn;
         isOn = !isOn;
-        toggles[0].SetButtonState(isOn);
+        toggles[BGM].SetButtonState(isOn);
         MonoSingleton<SoundManager>.Instance.ChangeBgmState(isOn);
     }
 
@@ -92,7 +92,7 @@ public class UI_Setting : UI_Popup {
     {
         bool isOn = PlayerPrefsManager.IsSounEffectOn;
         isOn = !isOn;
-        toggles[1].SetButtonState(isOn);
+        toggles[SOUND_EFFECT].SetButtonState(isOn);
         MonoSingleton<SoundManager>.Instance.ChangeSoundEffectState(isOn);
     }
 
@@ -100,7 +100,7 @@ public class UI_Setting : UI_Popup {
     {
         bool isOn = PlayerPrefsManager.IsNotificationOn;
         isOn = !isOn;
-        toggles[2].SetButtonState(isOn);
+        toggles[PUSH].SetButtonState(isOn);
         MonoSingleton<GameController>.Instance.ChangePushState(isOn);
     }
 
@@ -126,9 +126,9 @@ public class UI_Setting : UI_Popup {
     /// </summary>
     public override void ResetUI()
     {
-        toggles[0].SetButtonState(PlayerPrefsManager.IsBGMOn);
-        toggles[1].SetButtonState(PlayerPrefsManager.IsSounEffectOn);
-        toggles[2].SetButtonState(PlayerPrefsManager.IsNotificationOn);
+        toggles[BGM].SetButtonState(PlayerPrefsManager.IsBGMOn);
+        toggles[SOUND_EFFECT].SetButtonState(PlayerPrefsManager.IsSounEffectOn);
+        toggles[PUSH].SetButtonState(PlayerPrefsManager.IsNotificationOn);
     }
 
     /// <summary>
