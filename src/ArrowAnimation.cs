@@ -12,7 +12,7 @@ public class ArrowAnimation : SingletonUnity<ArrowAnimation>
     Material[] matsArray;
     Transform[] transArray;
     float[] curTime;
-    float startColor = 0.6f;
+    float startAlpha = 0.6f;
     float maxMoveDistance = 8;
     float moveTime = 2;
     string colorName = "_Color";
@@ -99,7 +99,7 @@ public class ArrowAnimation : SingletonUnity<ArrowAnimation>
     void SetAlphaWithPos(int index)
     {
         // Alpha goes from 0.6 at the base to 0 at the top, e.g. at y = 4 of 8 it is 0.3.
-        whiteColor.a = Mathf.Lerp(startColor, 0, transArray[index].localPosition.y / maxMoveDistance);
+        whiteColor.a = Mathf.Lerp(startAlpha, 0, transArray[index].localPosition.y / maxMoveDistance);
         matsArray[index].SetColor(colorName, whiteColor);
     }
 }

@@ -52,7 +52,7 @@ public class Ball : MonoBehaviour
 
     private bool isSpeedNotZero = false;
 
-    private List<Collider> collisionNames = new List<Collider>();
+    private List<Collider> touchingColliders = new List<Collider>();
 
     private Vector3 lastPos = Vector3.zero;
 
@@ -198,9 +198,9 @@ public class Ball : MonoBehaviour
         hasCollisionOthers = true;
         // Each collider is listed once; hasCollisionOthers goes false only after every listed
         // collider has exited.
-        if (!collisionNames.Contains(collision.collider))
+        if (!touchingColliders.Contains(collision.collider))
         {
-            collisionNames.Add(collision.collider);
+            touchingColliders.Add(collision.collider);
         }
         // On a lively material, a ball whose x and z speed are both under 5 loses half its
         // vertical speed on each new contact, so it settles instead of bouncing in place.
@@ -216,14 +216,14 @@ public class Ball : MonoBehaviour
 
     private void OnCollisionExit(Collision collision)
     {
-        for (int i = 0; i < collisionNames.Count; i++)
+        for (int i = 0; i < touchingColliders.Count; i++)
         {
-            if (collisionNames[i] == collision.collider)
+            if (touchingColliders[i] == collision.collider)
             {
-                collisionNames.RemoveAt(i);
+                touchingColliders.RemoveAt(i);
             }
         }
-        if (collisionNames.Count == 0)
+        if (touchingColliders.Count == 0)
         {
             hasCollisionOthers = false;
         }

@@ -264,20 +264,20 @@ public class ItemsToolManager : SingletonUnity<ItemsToolManager>
 			}
 		}
 		//进行初次预生成金币
-		int Randomposindex = 1;
+		int itemNameIndex = 1;
 
 		// The item's future index in GroundItemList decides its type, so registration order sets
 		// the coin/bouncer layout.
 		if (MoneyPointNumList.Contains(GroundItemList.Count))
 		{
-			Randomposindex = 0;
+			itemNameIndex = 0;
 		}
 
-		string itemname = ItemNameList[Randomposindex];
+		string itemname = ItemNameList[itemNameIndex];
 
 		GameObject item = Instantiate(Resources.Load("Prefabs/" + itemname)) as GameObject;
 		GameItemTool.ItemType itemtype = GameItemTool.ItemType.Gold;
-		if (Randomposindex == 1)
+		if (itemNameIndex == 1)
 		{
 			itemtype = GameItemTool.ItemType.Bouncer;
 		}

@@ -90,8 +90,8 @@ public class PlayerController : SingletonUnity<PlayerController>
         }
         // For example, ID 1 is in ModelOneIDFit and reads MaterialIDFit[0] = 0, so ModelOneObj
         // gets "Material/club_0" in slot 0.
-        string ballMaterialName = string.Format("club_{0}", MaterialIDFit[ID - 1]);
-        Material balltTex = Resources.Load("Material/" + ballMaterialName) as Material;
+        string clubMaterialName = string.Format("club_{0}", MaterialIDFit[ID - 1]);
+        Material clubMaterial = Resources.Load("Material/" + clubMaterialName) as Material;
         if (IsModelOne)
         {
             Renderer render = ModelOneObj.GetComponent<Renderer>();
@@ -102,7 +102,7 @@ public class PlayerController : SingletonUnity<PlayerController>
             {
                 mats[i] = render.sharedMaterials[i];
             }
-            mats[0] = balltTex;
+            mats[0] = clubMaterial;
             render.sharedMaterials = mats;
             UnityVersionUtil.SetActiveRecursive(ModelOneObj, true);
             UnityVersionUtil.SetActiveRecursive(ModelTwoObj, false);
@@ -115,7 +115,7 @@ public class PlayerController : SingletonUnity<PlayerController>
             {
                 mats[i] = render.sharedMaterials[i];
             }
-            mats[0] = balltTex;
+            mats[0] = clubMaterial;
             render.sharedMaterials = mats;
             UnityVersionUtil.SetActiveRecursive(ModelOneObj, false);
             UnityVersionUtil.SetActiveRecursive(ModelTwoObj, true);

@@ -108,7 +108,7 @@ public class QualityManager  {
         return Quality.High;
     }
 
-    public static void P()
+    public static void SetQualityByScreenWidth()
     {
         // Rates by screen width alone and leaves hasInit unset. If detection has not run yet, the
         // next CurrentQuality read replaces this value.

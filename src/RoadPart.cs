@@ -13,13 +13,13 @@ public class RoadPart : MonoBehaviour
     {
         if (Application.isEditor && CheckOnCollisionList.Count == 0)
         {
-            var arr = gameObject.GetComponentsInChildren<Transform>(true);
-            foreach (var arrElement in arr)
+            var children = gameObject.GetComponentsInChildren<Transform>(true);
+            foreach (var child in children)
             {
-                var temp = arrElement.GetComponent<CheckOnCollision>();
-                if (temp != null)
+                var check = child.GetComponent<CheckOnCollision>();
+                if (check != null)
                 {
-                    CheckOnCollisionList.Add(temp);
+                    CheckOnCollisionList.Add(check);
                 }
             }
         }

@@ -19,13 +19,13 @@ public static class Tools  {
         }
         // Viewport x and y run from 0 to 1 across the view. z is the distance in front of the
         // camera in world units and is checked against the clip planes separately.
-        Vector3 mVec3 = mainCam.WorldToViewportPoint(pos);
+        Vector3 viewportPos = mainCam.WorldToViewportPoint(pos);
 
         Rect screen = new Rect(0, 0, 1, 1);
 
-        bool isInScreen = screen.Contains(mVec3);
+        bool isInScreen = screen.Contains(viewportPos);
         bool isInCam = false;
-        if (mVec3.z >= mainCam.nearClipPlane && mVec3.z <= mainCam.farClipPlane)
+        if (viewportPos.z >= mainCam.nearClipPlane && viewportPos.z <= mainCam.farClipPlane)
         {
             isInCam = true;
         }

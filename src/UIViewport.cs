@@ -65,11 +65,11 @@ public class UIViewport : MonoBehaviour
 				br.y / Screen.height,
 				(br.x - tl.x) / Screen.width, 
 				(tl.y - br.y) / Screen.height);
-			float awspect = fullSize * rect.height;
+			float orthoSize = fullSize * rect.height;
 			if (rect != mCam.rect)
 				mCam.rect = rect;
-			if (mCam.orthographicSize != awspect)
-				mCam.orthographicSize = awspect;
+			if (mCam.orthographicSize != orthoSize)
+				mCam.orthographicSize = orthoSize;
 			
 				
 			

@@ -266,7 +266,7 @@ public class UI_Ball : UI_Popup
 		dragScrollView.OnPress(isPressed);
 	}
 	
-	private void OnDragScrollViewPressed(GameObject button, Vector2 delta)
+	private void OnDragScrollViewDragged(GameObject button, Vector2 delta)
 	{
 		dragScrollView.OnDrag(delta);
 	}
@@ -510,7 +510,7 @@ public class UI_Ball : UI_Popup
             UIEventListener listener = UIEventListener.Get(t.gameObject);
             listener.RegisterButtonMethod(OnGolfButtonClicked, UIManager.UIType.Ball, false);
 			listener.onPress += OnDragScrollViewPressed;
-			listener.onDrag += OnDragScrollViewPressed;
+			listener.onDrag += OnDragScrollViewDragged;
 
 			// 每个按钮进行判断，如果已经解锁了显示
 			if (PlayerPrefsManager.GetHasBall(i))
@@ -646,10 +646,10 @@ public class UI_Ball : UI_Popup
 	}
 
 	public void ForeachAllComponent(Transform obj){
-		Component[] xrr = obj.GetComponents<Component>();
+		Component[] components = obj.GetComponents<Component>();
 		
-		for(int i = 0; i <xrr.Length; i++){
-			Debug.Log(obj.name+"对象的组件是：" + xrr[i].GetType());
+		for(int i = 0; i <components.Length; i++){
+			Debug.Log(obj.name+"对象的组件是：" + components[i].GetType());
 		}
 	}
 

@@ -80,9 +80,9 @@ public class UI_Character : UI_Popup
 		listener.isNormalScale = true;
 		UIEventListener.Get(BigbackButton).RegisterButtonMethod(OnGolfClicked, UIManager.UIType.Character, false);
 		
-		UIEventListener listener_1 = UIEventListener.Get(CharacterBtn.parent.gameObject);
-		listener_1.RegisterButtonMethod(OnGolfClicked, UIManager.UIType.Character, true);
-		listener_1.isNormalScale = true;
+		UIEventListener characterListener = UIEventListener.Get(CharacterBtn.parent.gameObject);
+		characterListener.RegisterButtonMethod(OnGolfClicked, UIManager.UIType.Character, true);
+		characterListener.isNormalScale = true;
 		
 		popup_anima.SetOnFinished(CloseGrid);
 	}

@@ -37,33 +37,33 @@ public class UI_Effect : MonoBehaviour
     public void ShowGetReward(Transform starttra, Transform endtra, GameDefine.OnDelegateEvent backfun = null)
     {
         //index queue
-        int aa = EffectIndex.Dequeue();
-        TweenPosition tele = TweenPos[aa];
+        int flagIndex = EffectIndex.Dequeue();
+        TweenPosition posTween = TweenPos[flagIndex];
         // Reparenting to endtra and then back to rootTra converts the end point into rootTra's
         // local space without any explicit transform math.
-        tele.transform.parent = endtra;//goldlTra
-        tele.transform.localPosition = Vector3.zero;
-        tele.transform.parent = rootTra;
-        tele.to = tele.transform.localPosition + Vector3.up * 5;
-        tele.transform.parent = starttra;//UI_Panel transform
-        tele.transform.localPosition = Vector3.zero;
-        tele.transform.parent = rootTra;
-        tele.from = tele.transform.localPosition;
+        posTween.transform.parent = endtra;//goldlTra
+        posTween.transform.localPosition = Vector3.zero;
+        posTween.transform.parent = rootTra;
+        posTween.to = posTween.transform.localPosition + Vector3.up * 5;
+        posTween.transform.parent = starttra;//UI_Panel transform
+        posTween.transform.localPosition = Vector3.zero;
+        posTween.transform.parent = rootTra;
+        posTween.from = posTween.transform.localPosition;
         // Duration scales with distance and caps at 400 units. For example, 200 units gives 0.5 *
         // 0.8 = 0.4s, and anything 400 or more gives 0.8s.
-        float dur = Mathf.Clamp01(Vector3.Distance(tele.from, tele.to) / 400) * 0.8f;
-        tele.duration = dur;
-        Tweenalpha[aa].duration = dur;
-        Tweenscale[aa].duration = dur;
-        NGUITools.SetActive(tele.gameObject, true);
-        Tweenalpha[aa].PlayFowardFromBeginning();
-        tele.PlayFowardFromBeginning();
-        Tweenscale[aa].PlayFowardFromBeginning();
-        EffectIndex.Enqueue(aa);
+        float dur = Mathf.Clamp01(Vector3.Distance(posTween.from, posTween.to) / 400) * 0.8f;
+        posTween.duration = dur;
+        Tweenalpha[flagIndex].duration = dur;
+        Tweenscale[flagIndex].duration = dur;
+        NGUITools.SetActive(posTween.gameObject, true);
+        Tweenalpha[flagIndex].PlayFowardFromBeginning();
+        posTween.PlayFowardFromBeginning();
+        Tweenscale[flagIndex].PlayFowardFromBeginning();
+        EffectIndex.Enqueue(flagIndex);
         // Only one callback is stored, so a newer call replaces the callback of any flag still
         // flying.
         finishfun = backfun;
-        tele.SetOnFinished(FinishFun);
+        posTween.SetOnFinished(FinishFun);
     }
     private void FinishFun()
     {
